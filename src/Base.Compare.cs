@@ -211,7 +211,7 @@ namespace BelveNex.Revisions
 		/// apply. Current with false and DontRun with true match no branch, so they give empty
 		/// text. Background gives the same label for false and for null.
 		/// </summary>
-		public static string StaticGetRunAsUserString(BelveNex.Constructs.v11.RunAsUser raUser, Nullable<bool> isLoggedon)
+		public static string StaticGetRunAsUserString(BelveNex.Constructs.v11.RunAsUser raUser, Nullable<bool> isLoggedon = null)
 		{
 			string run_as_string = string.Empty;
 			switch (raUser)

@@ -138,6 +138,7 @@ namespace BelveNex.Revisions
                             tempdiff.FirstValue = firstConstruct.AuthType.ToString();
                             tempdiff.SecondValue = secondConstruct.AuthType.ToString();
                             tempdiff.Description = string.Format(strConditionPropertyChildPropertyChanged, strUiLabel, BaseCompare.GetR(Email.AuthType), tempdiff.FirstValue, tempdiff.SecondValue);
+                            Differences.Add(tempdiff);
                         }
                         if (firstConstruct.AllowRedirection != secondConstruct.AllowRedirection)
                         {
@@ -215,6 +216,7 @@ namespace BelveNex.Revisions
                             tempdiff.FirstValue = BoolToEnabledString(firstConstruct.IgnoreCertificate);
                             tempdiff.SecondValue = BoolToEnabledString(secondConstruct.IgnoreCertificate);
                             tempdiff.Description = string.Format(strConditionPropertyChildPropertyChanged, strUiLabel, BaseCompare.GetR(Email.IgnoreCertificate), tempdiff.FirstValue, tempdiff.SecondValue);
+                            Differences.Add(tempdiff);
                         }
                         if (firstConstruct.IgnoreServerCertificate != secondConstruct.IgnoreServerCertificate)
                         {

@@ -278,16 +278,16 @@ namespace BelveNex.Revisions
 					this.Differences.Add(d);
 				}
 
-				string uiConnection = BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.UiEvents);
+				string uiConnection = BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.UiConnection);
 				try
 				{
 					if (leftObject.UserMode != rightObject.UserMode)
 					{
 						BelveNex.Constructs.v11.Difference d = template.Clone();
 						// The mode is shown as one of two resource strings. Any mode other than
-						// Specified is shown with the TriggersFileUserThis text.
-						d.FirstValue = leftObject.UserMode == BelveNex.Constructs.v11.FileTriggerUser.Specified ? BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.TriggersFileUserDefault) : BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.TriggersFileUserThis);
-						d.SecondValue = rightObject.UserMode == BelveNex.Constructs.v11.FileTriggerUser.Specified ? BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.TriggersFileUserDefault) : BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.TriggersFileUserThis);
+						// Specified is shown with the TriggersFileUserDefault text.
+						d.FirstValue = leftObject.UserMode == BelveNex.Constructs.v11.FileTriggerUser.Specified ? BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.TriggersFileUserThis) : BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.TriggersFileUserDefault);
+						d.SecondValue = rightObject.UserMode == BelveNex.Constructs.v11.FileTriggerUser.Specified ? BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.TriggersFileUserThis) : BaseCompare.GetR(BelveNex.Resources.Triggers.SharePoint.R.TriggersFileUserDefault);
 						d.Description = string.Format(BelveNex.Resources.Revisions.Conditions.R.ConditionPropertyChanged, uiConnection, d.FirstValue, d.SecondValue);
 						this.Differences.Add(d);
 					}

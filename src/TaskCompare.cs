@@ -51,20 +51,6 @@ namespace BelveNex.Revisions
             // reported.
             if (firstFinalConstructTask != null && secondFinalConstructTask != null)
             {
-                // When a task holds exactly one function, its list is emptied, so no function,
-                // parameter or step differences are reported for it. If both sides hold one, the
-                // function comparison yields nothing. If only one side holds one, every function
-                // on the other side is reported as added or removed.
-                if (firstFinalConstructTask.Functions.Count == 1)
-                {
-                    firstFinalConstructTask.Functions.Clear();
-                }
-
-                if (secondFinalConstructTask.Functions.Count == 1)
-                {
-                    secondFinalConstructTask.Functions.Clear();
-                }
-
                 // Variables and attachments each have their own handler, so a failure in one still
                 // lets the other, and the functions, be compared. Each failure adds a placeholder
                 // entry naming the section.

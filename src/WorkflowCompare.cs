@@ -185,7 +185,7 @@ namespace BelveNex.Revisions
             {
                 if (SecondWorkflowItems.ContainsKey(FirstWorkflowItem.ID))
                 {
-                    ItemInfo info = GetInfoItem(FirstWorkflowItem, m_CompareManager.SecondPackage);
+                    ItemInfo info = GetInfoItem(FirstWorkflowItem, m_CompareManager.FirstPackage);
                     // The prefix reads as item label, separator, type, quoted name, separator,
                     // with a trailing space, so each property description can follow it. For
                     // example, with a separator of ">", type "Task" and name "Copy", it becomes
@@ -800,7 +800,7 @@ namespace BelveNex.Revisions
                         nameKey = GetR(GUI.R.PropertyUCsWorkFlowItemUCsErrorCauseUCAgentHeader);
                         if (FirstObject.AgentDisabled != SecondObject.AgentDisabled)
                         {
-                            string propName = ConstructCompoundName(new string[] { section, nameKey, GetR(GUI.R.PropertyUCsWorkFlowItemUCsErrorCauseUCAgentGroupDisabledCheckBox) });
+                            string propName = ConstructCompoundName(new string[] { section, nameKey, GetR(GUI.R.PropertyUCsWorkFlowItemUCsErrorCauseUCAgentDisabledCheckBox) });
                             dif = baseCompareDiff.Clone();
                             dif.FirstValue = BoolToEnabledString(FirstObject.AgentDisabled);
                             dif.SecondValue = BoolToEnabledString(SecondObject.AgentDisabled);

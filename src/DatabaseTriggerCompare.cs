@@ -1,11 +1,11 @@
 using System;
-using Constructs = BelveNex.Constructs.v11;
 using Exceptions = BelveNex.Utilities.v11.ExceptionManager;
 using StringManager = BelveNex.Utilities.v11.StringManager;
 using R = BelveNex.Resources.Revisions.Conditions.R;
 
 namespace BelveNex.Revisions
 {
+	using Constructs = BelveNex.Constructs.v11;
 	/// <summary>
 	/// Trigger Revision Compare
 	/// </summary>

@@ -1,5 +1,5 @@
 using BelveNex.Constructs.v11;
-using BelveNex.Resources.Triggers;
+using Idle = BelveNex.Resources.Triggers.Idle;
 using BelveNex.Utilities.v11;
 using R = BelveNex.Resources.Revisions.Conditions.R;
 namespace BelveNex.Revisions

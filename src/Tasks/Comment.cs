@@ -1,0 +1,10 @@
+namespace BelveNex.Tasks
+{
+    /// <summary>
+    /// A comment step; Body is its text.
+    /// </summary>
+    public class Comment : Step
+    {
+        public string Body { get; set; }
+    }
+}

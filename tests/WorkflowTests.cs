@@ -62,7 +62,7 @@ namespace BelveNex.Revisions.Tests
 			Assert.Contains(differences, d => d.FirstValue == "5" && d.SecondValue == "6" && d.Description.Contains("count"));
 			Assert.Contains(differences, d => d.FirstValue == "(10,20)" && d.SecondValue == "(60,20)" && d.Description.Contains("'Copy'"));
 			Assert.Contains(differences, d => d.SecondObjectID == "i2" && d.Description.Contains("'Inbox'") && d.Description.Contains(Support.Label("Revisions.Metadata", "Commondisabled")));
-			Assert.Contains(differences, d => d.SecondObjectID == "ip" && d.Description.Contains("'Copy'") && d.Description.Contains(Support.Label("SMC.GUI", "PropertyUCsWorkFlowItemUCsErrorCauseUCStoppedCheckBox")));
+			Assert.Contains(differences, d => d.SecondObjectID == "ip" && d.Description.Contains("'Copy'") && d.Description.Contains(Support.Label("SMC.GUI", "PropertyUCsWorkFlowItemUCsErrorCauseUCStopCheckBox")));
 			Assert.Contains(differences, d => d.FirstObjectID == "l1" && d.Description.Contains(Support.Label("Revisions.Workflows", "FC_Arrow_Failure")));
 			Assert.Contains(differences, d => d.FirstObjectID == "i3" && d.Description.Contains(Support.Label("Revisions.Workflows", "WFItem_Wait")));
 			Assert.Equal(9, differences.Count);

@@ -41,7 +41,7 @@ namespace BelveNex.Revisions.Example
 		}
 
 		/// <summary>
-		/// Revision 2 renames the task, slows and edits one of its steps, stops the trigger
+		/// Revision 2 renames the task, slows it, edits one of its steps, stops the trigger
 		/// watching subfolders, locks the workflow and moves one of its items to another agent.
 		/// </summary>
 		private static PackageConstruct1100 Revision(int revision)

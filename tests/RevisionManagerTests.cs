@@ -83,12 +83,12 @@ namespace BelveNex.Revisions.Tests
 			Assert.All(differences, Support.Readable);
 		}
 
+		// RevisionManager picks comparers by Workflow and Trigger, GetTypeString labels by WorkFlow
+		// and Condition: each pair must be one value for the label to appear.
 		[Theory]
 		[InlineData(ConstructType.Workflow, "ConstructTypeWorkflow")]
-		[InlineData(ConstructType.WorkFlow, "ConstructTypeWorkflow")]
 		[InlineData(ConstructType.Task, "ConstructTypeTask")]
 		[InlineData(ConstructType.Trigger, "ConstructTypeCondition")]
-		[InlineData(ConstructType.Condition, "ConstructTypeCondition")]
 		public void EachTypeIsNamedWithItsLabel(ConstructType type, string label)
 		{
 			AutomationConstruct Make(string name)

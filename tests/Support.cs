@@ -34,14 +34,23 @@ namespace BelveNex.Revisions.Tests
 		}
 
 		/// <summary>
+		/// A string table entry as stored (formats and the labels the library uses unchanged).
+		/// </summary>
+		public static string Text(string table, string key)
+		{
+			string text = new ResourceManager("BelveNex.Resources." + table + ".R", typeof(RevisionManager).Assembly).GetString(key);
+			Assert.False(string.IsNullOrEmpty(text), table + "." + key);
+			return text;
+		}
+
+		/// <summary>
 		/// A label from one of the library's string tables (e.g. "Triggers.Email", "AuthType"),
 		/// with the mnemonic underscores, apostrophes and trailing colon dropped as the library
 		/// drops them.
 		/// </summary>
 		public static string Label(string table, string key)
 		{
-			var text = new ResourceManager("BelveNex.Resources." + table + ".R", typeof(RevisionManager).Assembly).GetString(key);
-			return text.Replace("_", "").Replace("'", "").TrimEnd(':');
+			return Text(table, key).Replace("_", "").Replace("'", "").TrimEnd(':');
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Resources;
 using BelveNex.Constructs.v11;
 using Xunit;
 
@@ -97,19 +96,9 @@ namespace BelveNex.Revisions.Tests
 			return text.Replace(find, replace);
 		}
 
-		/// <summary>
-		/// A string table entry as stored (formats and the labels the library uses unchanged).
-		/// </summary>
-		private static string Raw(string table, string key)
-		{
-			string text = new ResourceManager("BelveNex.Resources." + table + ".R", typeof(RevisionManager).Assembly).GetString(key);
-			Assert.False(string.IsNullOrEmpty(text), table + "." + key);
-			return text;
-		}
+		private static string Tasks(string key, params object[] args) => string.Format(Support.Text("Revisions.Tasks", key), args);
 
-		private static string Tasks(string key, params object[] args) => string.Format(Raw("Revisions.Tasks", key), args);
-
-		private static string Word(string key) => Raw("Revisions.Metadata", key);
+		private static string Word(string key) => Support.Text("Revisions.Metadata", key);
 
 		private static string Gui(string key) => Support.Label("SMC.GUI", key);
 
@@ -127,8 +116,8 @@ namespace BelveNex.Revisions.Tests
 
 			Assert.Equal(2, differences.Count);
 			var speed = Support.Single(differences, Gui("PropertyUCsTaskUCsExecutionUC"), Gui("PropertyUCsTaskUCsExecutionUCTaskLabel"));
-			Assert.Equal("100" + Raw("SMC.GUI", "PropertyUCsTaskUCsExecutionUCmsLabel"), speed.FirstValue);
-			Assert.Equal("250" + Raw("SMC.GUI", "PropertyUCsTaskUCsExecutionUCmsLabel"), speed.SecondValue);
+			Assert.Equal("100" + Support.Text("SMC.GUI", "PropertyUCsTaskUCsExecutionUCmsLabel"), speed.FirstValue);
+			Assert.Equal("250" + Support.Text("SMC.GUI", "PropertyUCsTaskUCsExecutionUCmsLabel"), speed.SecondValue);
 			var step = Assert.Single(differences, d => d.PropertyName == "AML Changed");
 			Assert.Equal(Tasks("StepModifiedFormat", "Main", 3), step.Description);
 		}
@@ -180,8 +169,8 @@ namespace BelveNex.Revisions.Tests
 		/// </summary>
 		private static (Action<TaskPropertiesConstruct> Change, string Page, string Label, string First, string Second, string Shown) Setting(string name)
 		{
-			string ms = Raw("SMC.GUI", "PropertyUCsTaskUCsExecutionUCmsLabel");
-			string min = Raw("SMC.GUI", "PropertyUCsTaskUCsPriorityUCsPriorityWaitUCMin");
+			string ms = Support.Text("SMC.GUI", "PropertyUCsTaskUCsExecutionUCmsLabel");
+			string min = Support.Text("SMC.GUI", "PropertyUCsTaskUCsPriorityUCsPriorityWaitUCMin");
 			switch (name)
 			{
 				case "speed":
@@ -200,7 +189,7 @@ namespace BelveNex.Revisions.Tests
 				case "maxInstances":
 					return (p => p.MaxTaskInstances = 3, "Priority", Gui("PropertyUCsTaskUCsPriorityUCsTaskPrioritiesUCthresholdLabel"), "2", "3", "3");
 				case "priorityAction":
-					return (p => p.PriorityAction = PriorityAction.Abort, "Priority", Raw("Revisions.Tasks", "TaskPriorityIfConditionNotMet"), Gui("PropertyUCsTaskUCsPriorityUCsTaskPrioritiesUCConditionRadioButton"), Gui("PropertyUCsTaskUCsPriorityUCsTaskPrioritiesUCAbortRadioButton"), Gui("PropertyUCsTaskUCsPriorityUCsTaskPrioritiesUCAbortRadioButton"));
+					return (p => p.PriorityAction = PriorityAction.Abort, "Priority", Support.Text("Revisions.Tasks", "TaskPriorityIfConditionNotMet"), Gui("PropertyUCsTaskUCsPriorityUCsTaskPrioritiesUCConditionRadioButton"), Gui("PropertyUCsTaskUCsPriorityUCsTaskPrioritiesUCAbortRadioButton"), Gui("PropertyUCsTaskUCsPriorityUCsTaskPrioritiesUCAbortRadioButton"));
 				case "wait":
 					return (p => p.PriorityWaitTimeOut = 10, "Priority", Gui("PropertyUCsTaskUCsPriorityUCsPriorityWaitUCHold"), "5 " + min, "10 " + min, "10 " + min);
 				case "failure":
@@ -302,11 +291,11 @@ namespace BelveNex.Revisions.Tests
 
 			var differences = Compare(Make(), Make(aml));
 
-			string variable = Raw("Revisions.Tasks", "CommonVariable");
+			string variable = Support.Text("Revisions.Tasks", "CommonVariable");
 			Descriptions(differences,
 				Tasks("TaskComponentAddDeleteFormat", variable, "count", Word("Commonremoved")),
 				Tasks("TaskComponentAddDeleteFormat", variable, "total", Word("Commonadded")),
-				Tasks("TaskComponentChangeFromToFormat", variable, "limit", Raw("Revisions.Tasks", "CommonInitialValue"), "10", "20"));
+				Tasks("TaskComponentChangeFromToFormat", variable, "limit", Support.Text("Revisions.Tasks", "CommonInitialValue"), "10", "20"));
 			Assert.Contains(differences, d => d.PropertyName == "Removed Variable");
 			Assert.Contains(differences, d => d.PropertyName == "Added Variable");
 		}
@@ -324,10 +313,10 @@ namespace BelveNex.Revisions.Tests
 
 			var differences = Compare(Make(), Make(aml));
 
-			string attachment = Raw("Revisions.Tasks", "CommonAttachment");
+			string attachment = Support.Text("Revisions.Tasks", "CommonAttachment");
 			Descriptions(differences,
-				Tasks("TaskComponentChangeFromToFormat", attachment, "notes.txt", Raw("Revisions.Tasks", "CommonName"), "notes.txt", "readme.txt"),
-				Tasks("TaskComponentChangeFormat", attachment, "readme.txt", Raw("Revisions.Tasks", "CommonContent")));
+				Tasks("TaskComponentChangeFromToFormat", attachment, "notes.txt", Support.Text("Revisions.Tasks", "CommonName"), "notes.txt", "readme.txt"),
+				Tasks("TaskComponentChangeFormat", attachment, "readme.txt", Support.Text("Revisions.Tasks", "CommonContent")));
 		}
 
 		[Fact]
@@ -338,10 +327,10 @@ namespace BelveNex.Revisions.Tests
 
 			var differences = Compare(Make(), Make(aml));
 
-			string function = Raw("Revisions.Tasks", "CommonFunction");
+			string function = Support.Text("Revisions.Tasks", "CommonFunction");
 			Descriptions(differences,
 				Tasks("TaskComponentAddDeleteFormat", function, "Cleanup", Word("Commonadded")),
-				Tasks("TaskChildComponentNamedAddRemoveFormat", function, "Main", Raw("Revisions.Tasks", "CommonParameter"), "retries", Word("Commonadded")));
+				Tasks("TaskChildComponentNamedAddRemoveFormat", function, "Main", Support.Text("Revisions.Tasks", "CommonParameter"), "retries", Word("Commonadded")));
 			Assert.Contains(differences, d => d.PropertyName == "Added Function");
 			Assert.Contains(differences, d => d.PropertyName == "Added Function Parameter");
 		}
@@ -381,8 +370,8 @@ namespace BelveNex.Revisions.Tests
 			var differences = Compare(Make(OneFunctionAml), Make(aml));
 
 			Descriptions(differences,
-				Tasks("FunctionPropertyChangeFormat", "Main", Raw("Revisions.Tasks", "CommonAccessibility"), "private", "public"),
-				Tasks("TaskChildComponentNamedAddRemoveFormat", Raw("Revisions.Tasks", "CommonFunction"), "Main", Raw("Revisions.Tasks", "CommonParameter"), "retries", Word("Commonadded")),
+				Tasks("FunctionPropertyChangeFormat", "Main", Support.Text("Revisions.Tasks", "CommonAccessibility"), "private", "public"),
+				Tasks("TaskChildComponentNamedAddRemoveFormat", Support.Text("Revisions.Tasks", "CommonFunction"), "Main", Support.Text("Revisions.Tasks", "CommonParameter"), "retries", Word("Commonadded")),
 				Tasks("StepModifiedFormat", "Main", 1));
 		}
 

@@ -57,7 +57,10 @@ namespace BelveNex.Revisions
 				m_FirstObject = FirstObject;
 				m_SecondObject = SecondObject;
 				CompareAutomationConstructs(secondLockedByUsername);
-				CompareFinalTypes();
+				if (m_FirstObject.ID == m_SecondObject.ID)
+				{
+					CompareFinalTypes();
+				}
 			}
 			catch (Exception Ex)
 			{
@@ -70,8 +73,8 @@ namespace BelveNex.Revisions
 		#region Compare Abstracts
 
 		/// <summary>
-		/// Runs after the common comparison, on the same m_FirstObject and m_SecondObject. It also
-		/// runs when CompareAutomationConstructs returned early or recorded an error.
+		/// Runs after the common comparison, on the same m_FirstObject and m_SecondObject, only
+		/// when their IDs are equal. It also runs when CompareAutomationConstructs recorded an error.
 		/// </summary>
 		protected abstract void CompareFinalTypes();
 
@@ -101,8 +104,7 @@ namespace BelveNex.Revisions
 					difference.Description = BelveNex.Resources.Revisions.Metadata.R.ObjectsNotSame;
 					Differences.Add(difference);
 					// Stop at an ID mismatch: two different objects are not compared property by
-					// property. Compare still calls CompareFinalTypes afterwards, so derived
-					// classes must cope with objects whose IDs differ.
+					// property, and Compare does not call CompareFinalTypes for them.
 					return;
 				}
 
@@ -142,11 +144,10 @@ namespace BelveNex.Revisions
 					difference.FirstValue = m_FirstObject.LockedBy;
 					difference.SecondValue = m_SecondObject.LockedBy;
 					difference.PropertyName = "Lock";
-					// An empty first LockedBy means the object became locked. The text then names
+					// A non-empty second LockedBy means the object is locked. The text then names
 					// secondLockedByUsername, the name supplied by the caller, not the raw
-					// LockedBy value. A non-empty first value is always described as unlocked,
-					// even when the lock only passed from one holder to another.
-					if (string.IsNullOrEmpty(m_FirstObject.LockedBy))
+					// LockedBy value.
+					if (!string.IsNullOrEmpty(m_SecondObject.LockedBy))
 					{
 						difference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.ObjectBinaryChange, type_string, string.Format(BelveNex.Resources.Revisions.Metadata.R.CommonlockedbyFormat, secondLockedByUsername));
 					}
@@ -425,7 +426,8 @@ namespace BelveNex.Revisions
 					type_string = BelveNex.Resources.SMC.R.ConstructTypeProcess;
 					break;
 				case BelveNex.Constructs.v11.ConstructType.Condition:
-				// Branch points share the condition label.
+				// Workflow triggers and branch points share the condition label.
+				case BelveNex.Constructs.v11.ConstructType.WorkflowTrigger:
 				case BelveNex.Constructs.v11.ConstructType.BranchPoint:
 					type_string = BelveNex.Resources.SMC.R.ConstructTypeCondition;
 					break;
@@ -869,6 +871,9 @@ namespace BelveNex.Revisions
 					break;
 				case BelveNex.Constructs.v11.GetEmailProtocol.WebDav:
 					result = BelveNex.Resources.Triggers.Email.R.EnumLabelWebdav;
+					break;
+				case BelveNex.Constructs.v11.GetEmailProtocol.IMAP:
+					result = BelveNex.Resources.Triggers.Email.R.EnumLabelImap;
 					break;
 			}
 

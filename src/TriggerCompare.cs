@@ -160,10 +160,12 @@ namespace BelveNex.Revisions
 					newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, propertyName);
 					Differences.Add(newDiff);
 					// Any exception ends the comparison with a single error entry. Later checks,
-					// such as Process and Foreground, are skipped. Unlike the performance and
-					// process comparers, this class never calls AddBehaviorDifferences.
+					// such as Process and Foreground, are skipped.
 					return;
 				}
+
+				// add difference for behavior
+				AddBehaviorDifferences();
 			}
 		}
 		#endregion

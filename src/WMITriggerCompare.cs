@@ -93,11 +93,8 @@ namespace BelveNex.Revisions
                     {
                         propertyForEmptiness = "Use remote computer";
                         BelveNex.Constructs.v11.Difference diff = metaTemplate.Clone();
-                        // ToString is called before the emptiness checks below, so a null machine
-                        // name throws here and lands in the catch block, not in the added/removed
-                        // case.
-                        diff.FirstValue = WMI1.MachineName.ToString();
-                        diff.SecondValue = WMI2.MachineName.ToString();
+                        diff.FirstValue = WMI1.MachineName;
+                        diff.SecondValue = WMI2.MachineName;
                         // Label for the added/removed cases, quoted as one unit: the general
                         // section, the separator, then the remote computer option.
                         string description = $"'{baseDescription} {Metadata.Separator} {GetR(R.UseRemote)}'";
@@ -140,8 +137,8 @@ namespace BelveNex.Revisions
                     {
                         propertyForEmptiness = "Username";
                         BelveNex.Constructs.v11.Difference diff = metaTemplate.Clone();
-                        diff.FirstValue = WMI1.Username.ToString();
-                        diff.SecondValue = WMI2.Username.ToString();
+                        diff.FirstValue = WMI1.Username;
+                        diff.SecondValue = WMI2.Username;
                         string description = $"'{baseDescription} {Metadata.Separator} {GetR(R.UseSpecifiedUser)}'";
                         // Same added/removed/changed split as the machine name, keyed on whether a
                         // user name is set.

@@ -352,7 +352,7 @@ namespace BelveNex.Revisions
                 else if (FirstObject != null && SecondObject == null)
                 {
                     dif.FirstValue = BoolToInheritedOverride(FirstObject.ErrorNotificationPropertiesSpecified);
-                    dif.Description = string.Format(strAbled, key, dif.FirstValue);
+                    dif.Description = string.Format(strAbled, key, RWF.Inherited);
 
                     Differences.Add(dif);
                 }
@@ -437,8 +437,8 @@ namespace BelveNex.Revisions
                         if (FirstObject.ResumeFromFailure != SecondObject.ResumeFromFailure)
                         {
                             string propName = ConstructCompoundName(new string[] { key, GetR(GUI.R.PropertyUCsWorkFlowUcsErrorNotificationUCResume) });
-                            dif.FirstValue = BoolToInheritedOverride(FirstObject.ResumeFromFailure);
-                            dif.SecondValue = BoolToInheritedOverride(SecondObject.ResumeFromFailure);
+                            dif.FirstValue = BoolToEnabledString(FirstObject.ResumeFromFailure);
+                            dif.SecondValue = BoolToEnabledString(SecondObject.ResumeFromFailure);
                             string si = BoolToEnabledString(SecondObject.ResumeFromFailure);
                             dif.Description = string.Format(strAbled, propName, si);
 
@@ -449,8 +449,8 @@ namespace BelveNex.Revisions
                         if (FirstObject.DisableOnFailure != SecondObject.DisableOnFailure)
                         {
                             string propName = ConstructCompoundName(new string[] { key, GetR(GUI.R.PropertyUCsWorkFlowUcsErrorNotificationUCDisable) });
-                            dif.FirstValue = BoolToInheritedOverride(FirstObject.DisableOnFailure);
-                            dif.SecondValue = BoolToInheritedOverride(SecondObject.DisableOnFailure);
+                            dif.FirstValue = BoolToEnabledString(FirstObject.DisableOnFailure);
+                            dif.SecondValue = BoolToEnabledString(SecondObject.DisableOnFailure);
                             string si = BoolToEnabledString(SecondObject.DisableOnFailure);
                             dif.Description = string.Format(strAbled, propName, si);
 
@@ -461,8 +461,8 @@ namespace BelveNex.Revisions
                         if (FirstObject.RetryOnFailure != SecondObject.RetryOnFailure)
                         {
                             string propName = ConstructCompoundName(new string[] { key, GetR(GUI.R.PropertyUCsWorkFlowUcsErrorNotificationUCRetry) });
-                            dif.FirstValue = BoolToInheritedOverride(FirstObject.RetryOnFailure);
-                            dif.SecondValue = BoolToInheritedOverride(SecondObject.RetryOnFailure);
+                            dif.FirstValue = BoolToEnabledString(FirstObject.RetryOnFailure);
+                            dif.SecondValue = BoolToEnabledString(SecondObject.RetryOnFailure);
                             string si = BoolToEnabledString(SecondObject.RetryOnFailure);
                             dif.Description = string.Format(strAbled, propName, si);
 
@@ -527,7 +527,7 @@ namespace BelveNex.Revisions
                 else if (FirstObject != null && SecondObject == null)
                 {
                     dif.FirstValue = BoolToInheritedOverride(FirstObject.TimeoutPropertiesSpecified);
-                    dif.Description = string.Format(strAbled, key, dif.FirstValue);
+                    dif.Description = string.Format(strAbled, key, RWF.Inherited);
 
                     Differences.Add(dif);
                 }
@@ -877,7 +877,7 @@ namespace BelveNex.Revisions
                         }
 
                         // Subset error handling has three states: turned on from Off, turned off
-                        // to Off, or changed between two non-Off modes. Staying Off on both sides
+                        // to Off, or a new mode, count or percentage while on. Staying Off on both sides
                         // produces nothing.
                         if (FirstObject.AgentGroupSubsetErrors == SubsetErrorCauses.Off
                             && SecondObject.AgentGroupSubsetErrors != SubsetErrorCauses.Off)
@@ -905,14 +905,11 @@ namespace BelveNex.Revisions
                         }
                         else if (FirstObject.AgentGroupSubsetErrors != SubsetErrorCauses.Off
                             && SecondObject.AgentGroupSubsetErrors != SubsetErrorCauses.Off
-                            && FirstObject.AgentGroupSubsetErrors != SecondObject.AgentGroupSubsetErrors)
+                            && GetAgentGroupSubsetErrorText(FirstObject) != GetAgentGroupSubsetErrorText(SecondObject))
                         {
                             //on and settings changed
                             string propName = ConstructCompoundName(new string[] { section, nameKey, GetR(GUI.R.PropertyUCsWorkFlowItemUCsErrorCauseUCAgentGroupSubsetCheckBox) });
                             dif = baseCompareDiff.Clone();
-                            // The readable text includes the count or percentage. However, a
-                            // change only in ErrorsCount or ErrorsPercentage under the same mode
-                            // does not reach this branch.
                             dif.FirstValue = GetAgentGroupSubsetErrorText(FirstObject);
                             dif.SecondValue = GetAgentGroupSubsetErrorText(SecondObject);
                             dif.Description = string.Format(strChanged, prefix, propName, dif.FirstValue, dif.SecondValue);
@@ -1006,7 +1003,7 @@ namespace BelveNex.Revisions
                 else if (FirstObject != null && SecondObject == null)
                 {
                     dif.FirstValue = BoolToInheritedOverride(FirstObject.OnErrorPropertiesSpecified);
-                    dif.Description = string.Format(strAbled, prefix, section, dif.FirstValue);
+                    dif.Description = string.Format(strAbled, prefix, section, RWF.Inherited);
                     Differences.Add(dif);
 
                 }

@@ -40,17 +40,22 @@ namespace BelveNex.Revisions.Tests
 		}
 
 		[Fact]
-		public void ALockReleasedOrHeldByAnUnknownUserIsStillDescribed()
+		public void ALockTakenHandedOverOrReleasedIsDescribedEvenForAnUnknownUser()
 		{
 			var locked = Process();
 			locked.LockedBy = "u9";
 			var unlocked = Process();
+			var handedOver = Process();
+			handedOver.LockedBy = "u2";
 
 			var taken = Assert.Single(Support.Compare(unlocked, locked));
 			var released = Assert.Single(Support.Compare(locked, unlocked));
+			var passed = Assert.Single(Support.Compare(locked, handedOver));
 
 			Assert.Contains("u9", taken.Description);
 			Assert.Contains(Support.Label("Revisions.Metadata", "Commonunlocked"), released.Description);
+			Assert.Contains("u2", passed.Description);
+			Assert.DoesNotContain(Support.Label("Revisions.Metadata", "Commonunlocked"), passed.Description);
 		}
 
 		[Fact]
@@ -60,6 +65,7 @@ namespace BelveNex.Revisions.Tests
 			var second = Process();
 			second.ID = "p2";
 			second.Name = "Other";
+			second.CommandLine = "other.exe";
 
 			var difference = Assert.Single(Support.Compare(first, second));
 
@@ -84,11 +90,13 @@ namespace BelveNex.Revisions.Tests
 		}
 
 		// RevisionManager picks comparers by Workflow and Trigger, GetTypeString labels by WorkFlow
-		// and Condition: each pair must be one value for the label to appear.
+		// and Condition: each pair must be one value for the label to appear. A WorkflowTrigger
+		// shares the condition label.
 		[Theory]
 		[InlineData(ConstructType.Workflow, "ConstructTypeWorkflow")]
 		[InlineData(ConstructType.Task, "ConstructTypeTask")]
 		[InlineData(ConstructType.Trigger, "ConstructTypeCondition")]
+		[InlineData(ConstructType.WorkflowTrigger, "ConstructTypeCondition")]
 		public void EachTypeIsNamedWithItsLabel(ConstructType type, string label)
 		{
 			AutomationConstruct Make(string name)

@@ -316,6 +316,15 @@ namespace BelveNex.Revisions.Tests
 			Expect(unit, "30 " + seconds, "30 " + L("Revisions.Metadata", "CommonMinutes"), L(T, "TriggersBehaviorWaitTimeout"));
 		}
 
+		[Fact]
+		public void KeyTriggersCompareTheirBehaviourToo()
+		{
+			var differences = Support.Compare(Key(), Key(t => t.Wait = true));
+
+			Expect(differences, L("Triggers", "TriggersBehaviorDontWait"), L("Triggers", "TriggersBehaviorWaitFor"));
+			Assert.Single(differences);
+		}
+
 		[Theory]
 		[InlineData(0, 30, true)]
 		[InlineData(30, 0, false)]
@@ -535,6 +544,34 @@ namespace BelveNex.Revisions.Tests
 			}
 			Assert.StartsWith(L(P, "UiConnection"), mode.Description);
 			Assert.Contains("LAB", domain.Description);
+		}
+
+		[Fact]
+		public void WmiReportsAMachineNameSetFromNullAsAdded()
+		{
+			var differences = Support.Compare(Wmi(t => t.MachineName = null), Wmi(t => { t.MachineName = "SRV1"; t.IntervalInSeconds = 60; }));
+
+			Assert.Equal("SRV1", Support.Single(differences, L("Triggers.WMI", "UseRemote"), L("Revisions.Metadata", "Commonadded")).SecondValue);
+			Expect(differences, "30", "60", L("Triggers.WMI", "Interval"));
+			Assert.Equal(2, differences.Count);
+		}
+
+		[Fact]
+		public void EmailNamesTheImapProtocol()
+		{
+			const string E = "Triggers.Email";
+			var differences = Support.Compare(Email(), Email(t => t.ProtocolType = GetEmailProtocol.IMAP));
+
+			Expect(differences, L(E, "EnumLabelEWS"), L(E, "EnumLabelImap"), L(E, "Protocol"));
+		}
+
+		[Fact]
+		public void SnmpNamesTheAnyGenericTrapTypeWithoutAHost()
+		{
+			const string N = "Triggers.SNMP";
+			var differences = Support.Compare(Snmp(t => t.GenericType = SNMPgenericType.Any), Snmp(t => t.GenericType = SNMPgenericType.EnterpriseSpecific));
+
+			Expect(differences, "Any", L(N, "EnumLabelEnterpriseSpecific"), L(N, "TrapTypes"));
 		}
 
 		[Theory]

@@ -112,6 +112,21 @@ namespace BelveNex.Revisions.Tests
 		}
 
 		[Fact]
+		public void ANewErrorCountUnderTheSameSubsetModeIsReported()
+		{
+			var first = Revision();
+			var second = Revision();
+			first.Package.WorkflowItemProperties[1].AgentGroupSubsetErrors = second.Package.WorkflowItemProperties[1].AgentGroupSubsetErrors = SubsetErrorCauses.Greater;
+			first.Package.WorkflowItemProperties[1].ErrorsCount = 3;
+			second.Package.WorkflowItemProperties[1].ErrorsCount = 5;
+
+			var change = Assert.Single(Support.Compare(first.Workflow, second.Workflow, first.Package, second.Package, Records));
+
+			Assert.Contains(" 3 ", change.FirstValue);
+			Assert.Contains(" 5 ", change.SecondValue);
+		}
+
+		[Fact]
 		public void SystemAgentsAreNamedWithoutTheCallersLookUp()
 		{
 			var first = Revision();
@@ -135,6 +150,37 @@ namespace BelveNex.Revisions.Tests
 
 			Assert.Contains(differences, d => d.FirstValue == Support.Label("Revisions.Metadata", "Commonoverridden") && d.SecondValue == Support.Label("Revisions.Metadata", "Commoninherited"));
 			Assert.Contains(differences, d => d.FirstObjectID == "ip" && d.SecondObjectID == null);
+		}
+
+		[Fact]
+		public void ARemovedBlockIsReportedAsInheritedForEachGroupItOverrode()
+		{
+			var first = Revision();
+			var second = Revision();
+			first.Package.WorkFlowProperties[0].ErrorNotificationPropertiesSpecified = first.Package.WorkFlowProperties[0].TimeoutPropertiesSpecified = true;
+			first.Package.WorkflowItemProperties[1].OnErrorPropertiesSpecified = true;
+			second.Package.WorkFlowProperties.Clear();
+			second.Package.WorkflowItemProperties.RemoveAt(1);
+
+			var differences = Support.Compare(first.Workflow, second.Workflow, first.Package, second.Package, Records);
+
+			Assert.Equal(5, differences.Count(d => d.FirstValue == Support.Label("Revisions.Metadata", "Commonoverridden")));
+			Assert.All(differences, d => Assert.Contains(Support.Label("Revisions.Workflows", "Inherited"), d.Description));
+		}
+
+		[Fact]
+		public void FailureSwitchesCarryEnabledAndDisabledAsTheirValues()
+		{
+			var first = Revision();
+			var second = Revision();
+			first.Package.WorkFlowProperties[0].ErrorNotificationPropertiesSpecified = true;
+			var changed = second.Package.WorkFlowProperties[0];
+			changed.ErrorNotificationPropertiesSpecified = changed.ResumeFromFailure = changed.DisableOnFailure = changed.RetryOnFailure = true;
+
+			var differences = Support.Compare(first.Workflow, second.Workflow, first.Package, second.Package, Records);
+
+			Assert.Equal(3, differences.Count);
+			Assert.All(differences, d => Assert.Equal(new[] { Support.Label("Revisions.Metadata", "Commondisabled"), Support.Label("Revisions.Metadata", "Commonenabled") }, new[] { d.FirstValue, d.SecondValue }));
 		}
 
 		[Fact]

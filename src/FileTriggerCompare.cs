@@ -20,9 +20,7 @@ namespace BelveNex.Revisions
             Difference difference = new Difference();
             difference.FirstObjectID = fileTrigger1.ID;
             difference.SecondObjectID = fileTrigger2.ID;
-            // The event-log type name is written here as well, so file differences carry the same
-            // TypeName as event-log ones.
-            difference.TypeName = ConstructType.EventLogTrigger.ToString();
+            difference.TypeName = ConstructType.FileTrigger.ToString();
 
             // Same empty handling as the other triggers: one entry when exactly one side is empty,
             // nothing when both are.

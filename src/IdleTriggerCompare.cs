@@ -20,8 +20,7 @@ namespace BelveNex.Revisions
             Difference difference = new Difference();
             difference.FirstObjectID = idleTrigger1.ID;
             difference.SecondObjectID = idleTrigger2.ID;
-            // The event-log type name is also used for idle trigger differences.
-            difference.TypeName = ConstructType.EventLogTrigger.ToString();
+            difference.TypeName = ConstructType.IdleTrigger.ToString();
 
             string type = string.Empty;
             string subType = string.Empty;

@@ -78,9 +78,10 @@ namespace BelveNex.Revisions
                 else
                     return new List<Difference>();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return new List<Difference>();
+                ExceptionManager.HandleException(new RevisionsException("BelveNex.Revisions.RevisionManager", ex));
+                return new List<Difference> { new Difference { Description = string.Format(Metadata.DifferenceReportingErrorMessage, "") } };
             }
 
         }

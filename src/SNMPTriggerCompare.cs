@@ -96,12 +96,11 @@ namespace BelveNex.Revisions
 						}
 
 						// This condition holds whenever neither start is "Any", and also whenever
-						// neither end is "Any". A switch to or from "Any" can therefore be
-						// reported again here with the raw values, since diff is the same object
-						// and is added again.
+						// neither end is "Any". A switch of the start to or from "Any" is reported
+						// above only, so the raw start values are added only when neither is "Any".
 						if (!(diff.FirstValue.Equals("Any") || diff.SecondValue.Equals("Any")) || (!firstConstruct.IPEnd.ToString().Equals("Any") && !secondConstruct.IPEnd.ToString().Equals("Any")))
 						{
-							if (!diff.FirstValue.Equals(diff.SecondValue))
+							if (!diff.FirstValue.Equals(diff.SecondValue) && !diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
 							{
 								var label = $"{GetR(Resources.Triggers.SNMP.R.AgentIP)} {Metadata.R.Separator} {GetR(Resources.Triggers.SNMP.R.IPStart)}";
 								diff.Description = string.Format(ifIsEmpty, heading, label, diff.FirstValue, diff.SecondValue);
@@ -342,13 +341,11 @@ namespace BelveNex.Revisions
 			{
 				foreach (var second in secondSNMPCredential)
 				{
-					// continue only moves on to the next second credential. If two second-side
-					// users have the same name apart from case, Add throws on the repeated key,
-					// and the error surfaces in the caller's Authentication catch.
-					if (first.User.ToLower() == second.User.ToLower()) 
+					// Users that share a name apart from case are paired one to one, in list order.
+					if (first.User.ToLower() == second.User.ToLower() && !matchedFunctions.ContainsValue(second)) 
 					{
 						matchedFunctions.Add(first, second);
-						continue;
+						break;
 					}
 				}
 			}

@@ -20,8 +20,7 @@ namespace BelveNex.Revisions
             Difference difference = new Difference();
             difference.FirstObjectID = X.ID;
             difference.SecondObjectID = Y.ID;
-            // TypeName is set to the schedule trigger type here, not a service type.
-            difference.TypeName = ConstructType.TriggerSchedule.ToString();
+            difference.TypeName = ConstructType.ServiceTrigger.ToString();
             string title = String.Empty;
             string param = String.Empty;
             // Every entry in the general section uses the changed format, including the started
@@ -68,10 +67,8 @@ namespace BelveNex.Revisions
                     {
                         param = "Service Name";
                         Difference nDifference = difference.Clone();
-                        // ToString on a null ServiceName throws, which is caught below and
-                        // reported as an error for the general section.
-                        nDifference.FirstValue = X.ServiceName.ToString();
-                        nDifference.SecondValue = Y.ServiceName.ToString();
+                        nDifference.FirstValue = X.ServiceName;
+                        nDifference.SecondValue = Y.ServiceName;
                         nDifference.Description = string.Format(type, title, GetR(AutomationPanel.R.TriggersServiceGeneralName),
                             nDifference.FirstValue, nDifference.SecondValue);
                         Differences.Add(nDifference);

@@ -290,21 +290,19 @@ namespace BelveNex.Revisions
         private void HandleWindowControlsComparison(List<AC.WindowControl> firstObjectControls, List<AC.WindowControl> SecondObjectControls, AC.Difference BaseDiff)
         {
             Dictionary<AC.WindowControl, AC.WindowControl> listMatchedWindowControls = new Dictionary<AC.WindowControl, AC.WindowControl>();
-            // Controls are paired by ID alone. The nested loop compares every control in the first
-            // list with every control in the second list, so the cost grows with the product of
+            // Controls are paired by ID alone. The nested loop compares each control in the first
+            // list with the controls in the second list, so the cost grows with the product of
             // the two list sizes.
             foreach (AC.WindowControl con1 in firstObjectControls)
             {
                 foreach (AC.WindowControl con2 in SecondObjectControls)
                 {
                     // Two controls with null IDs also compare equal here and are paired with each
-                    // other.
-                    if (con1.ID == con2.ID)
+                    // other. Controls that share an ID are paired one to one, in list order.
+                    if (con1.ID == con2.ID && !listMatchedWindowControls.ContainsValue(con2))
                     {
-                        // Dictionary.Add throws on a duplicate key. A control that matches two
-                        // controls by ID in the second list makes this throw, and the caller's
-                        // catch then reports an error for the whole window contents section.
                         listMatchedWindowControls.Add(con1, con2);
+                        break;
                     }
                 }
             }
@@ -532,8 +530,8 @@ namespace BelveNex.Revisions
             if (window1.CheckPosition != window2.CheckPosition)
             {
                 AC.Difference difference = BaseDiff.Clone();
-                difference.FirstValue = BoolToEnabledString(!string.IsNullOrEmpty(window1.Xpos));
-                difference.SecondValue = BoolToEnabledString(!string.IsNullOrEmpty(window2.Xpos));
+                difference.FirstValue = BoolToEnabledString(window1.CheckPosition);
+                difference.SecondValue = BoolToEnabledString(window2.CheckPosition);
                 string sub = string.Format("{0} {1} ID={2} {1} {3}",
                             GetR(UT.WindowMustContainObjects),
                             UR.CommonSeparator,
@@ -544,8 +542,8 @@ namespace BelveNex.Revisions
                 Differences.Add(difference);
 
                 difference = BaseDiff.Clone();
-                difference.FirstValue = BoolToEnabledString(!string.IsNullOrEmpty(window1.Ypos));
-                difference.SecondValue = BoolToEnabledString(!string.IsNullOrEmpty(window2.Ypos));
+                difference.FirstValue = BoolToEnabledString(window1.CheckPosition);
+                difference.SecondValue = BoolToEnabledString(window2.CheckPosition);
                 string sub1 = string.Format("{0} {1} ID={2} {1} {3}",
                             GetR(UT.WindowMustContainObjects),
                             UR.CommonSeparator,
@@ -557,10 +555,10 @@ namespace BelveNex.Revisions
             }
             else if (window1.CheckPosition && window2.CheckPosition)
             {
-                // When both versions check position but either coordinate is empty, presence is
+                // When both versions check position but only one coordinate is set, presence is
                 // reported instead of comparing the text. This avoids reporting a change from an
                 // empty value as if it were a new coordinate.
-                if (string.IsNullOrEmpty(window1.Xpos) || string.IsNullOrEmpty(window2.Xpos))
+                if (string.IsNullOrEmpty(window1.Xpos) != string.IsNullOrEmpty(window2.Xpos))
                 {
                     AC.Difference difference = BaseDiff.Clone();
                     difference.FirstValue = BoolToEnabledString(!string.IsNullOrEmpty(window1.Xpos));
@@ -574,7 +572,7 @@ namespace BelveNex.Revisions
                             winContent, sub, difference.SecondValue);
                     Differences.Add(difference);
                 }
-                else if (window1.Xpos != window2.Xpos)
+                else if (!string.IsNullOrEmpty(window1.Xpos) && window1.Xpos != window2.Xpos)
                 {
                     AC.Difference difference = BaseDiff.Clone();
                     difference.FirstValue = window1.Xpos;
@@ -590,7 +588,7 @@ namespace BelveNex.Revisions
 
                 // Y follows the same rules as X, independently, so a single pair can give up to
                 // two position entries.
-                if (string.IsNullOrEmpty(window1.Ypos) || string.IsNullOrEmpty(window2.Ypos))
+                if (string.IsNullOrEmpty(window1.Ypos) != string.IsNullOrEmpty(window2.Ypos))
                 {
                     AC.Difference difference = BaseDiff.Clone();
                     difference.FirstValue = BoolToEnabledString(!string.IsNullOrEmpty(window1.Ypos));
@@ -604,7 +602,7 @@ namespace BelveNex.Revisions
                             winContent, sub, difference.SecondValue);
                     Differences.Add(difference);
                 }
-                else if (window1.Ypos != window2.Ypos)
+                else if (!string.IsNullOrEmpty(window1.Ypos) && window1.Ypos != window2.Ypos)
                 {
                     AC.Difference difference = BaseDiff.Clone();
                     difference.FirstValue = window1.Ypos;

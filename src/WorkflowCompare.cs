@@ -1669,7 +1669,7 @@ namespace BelveNex.Revisions
 
                     // An empty first ConstructID means an object was attached, and an empty second
                     // one means it was removed. When both are set, names are looked up in their
-                    // own package and cast to ObjectConstruct.
+                    // own package and cast to ObjectConstruct; one not found there shows its ID.
                     if (string.IsNullOrWhiteSpace(FirstObject.ConstructID))
                     {
                         dif.SecondValue = SecondObject.ConstructID;
@@ -1686,8 +1686,8 @@ namespace BelveNex.Revisions
                     }
                     else
                     {
-                        dif.FirstValue = ((ObjectConstruct)m_CompareManager.ResolveAutomationConstructFromPackageByAutomationConstructID(FirstObject.ConstructID, m_CompareManager.FirstPackage)).Name;
-                        dif.SecondValue = ((ObjectConstruct)m_CompareManager.ResolveAutomationConstructFromPackageByAutomationConstructID(SecondObject.ConstructID, m_CompareManager.SecondPackage)).Name;
+                        dif.FirstValue = ((ObjectConstruct)m_CompareManager.ResolveAutomationConstructFromPackageByAutomationConstructID(FirstObject.ConstructID, m_CompareManager.FirstPackage))?.Name ?? FirstObject.ConstructID;
+                        dif.SecondValue = ((ObjectConstruct)m_CompareManager.ResolveAutomationConstructFromPackageByAutomationConstructID(SecondObject.ConstructID, m_CompareManager.SecondPackage))?.Name ?? SecondObject.ConstructID;
                         dif.Description = string.Format(strChanged, info1.ItemType, info1.FormattedName, key, dif.FirstValue, dif.SecondValue).Replace("  ", " ");
 
                         Differences.Add(dif);

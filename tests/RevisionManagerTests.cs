@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using BelveNex.Constructs.v11;
 using Xunit;
@@ -71,6 +73,27 @@ namespace BelveNex.Revisions.Tests
 
 			Assert.Equal("ID", difference.PropertyName);
 			Assert.Equal(new[] { "p1", "p2" }, new[] { difference.FirstValue, difference.SecondValue });
+		}
+
+		[Fact]
+		public void AFailureIsLoggedAndReportedNotShownAsNoChange()
+		{
+			var locked = Process();
+			locked.LockedBy = "u1";
+			var log = new StringWriter();
+			var listener = new TextWriterTraceListener(log);
+			Trace.Listeners.Add(listener);
+			try
+			{
+				// The caller has not set GetRecord, so the lock holder cannot be named.
+				var difference = Assert.Single(new RevisionManager().GetDifferences(Process(), new PackageConstruct1100(), locked, new PackageConstruct1100()));
+				Assert.Equal(string.Format(Support.Text("Revisions.Metadata", "DifferenceReportingErrorMessage"), ""), difference.Description);
+			}
+			finally
+			{
+				Trace.Listeners.Remove(listener);
+			}
+			Assert.Contains("BelveNex.Revisions.RevisionManager", log.ToString());
 		}
 
 		[Fact]

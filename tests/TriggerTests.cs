@@ -175,7 +175,7 @@ namespace BelveNex.Revisions.Tests
 			var differences = Support.Compare(Idle(), Idle(t => t.Delay = 10));
 
 			Expect(differences, "5", "10", L("Triggers.Idle", "TriggersIdleGeneralPeriod"), "5 " + minutes, "10 " + minutes);
-			Assert.Single(differences);
+			Assert.Equal("IdleTrigger", Assert.Single(differences).TypeName);
 		}
 
 		[Fact]
@@ -209,6 +209,7 @@ namespace BelveNex.Revisions.Tests
 			Expect(differences, @"C:\in", @"D:\drop", L("Triggers.File", "TriggersFileGeneralFolder"));
 			Expect(differences, "", "5", L("Triggers.File", "UiPrerequisites"), L("Triggers.File", "FileCount"));
 			Assert.Equal(2, differences.Count);
+			Assert.All(differences, d => Assert.Equal("FileTrigger", d.TypeName));
 		}
 
 		[Fact]
@@ -231,6 +232,13 @@ namespace BelveNex.Revisions.Tests
 			Expect(differences, L(V, "EnumLabelStarted"), L(V, "EnumLabelStopped"), L(V, "TriggersServiceAction"));
 			Expect(differences, Off, On, L(V, "TriggersServiceGeneralStarted"));
 			Assert.Equal(2, differences.Count);
+			Assert.All(differences, d => Assert.Equal("ServiceTrigger", d.TypeName));
+
+			// A name set where there was none is a name change; the next setting is still compared.
+			var named = Support.Compare(Service(t => t.ServiceName = null), Service(t => t.Started = true));
+			Assert.Equal("Spooler", Support.Single(named, L(V, "TriggersServiceGeneralName")).SecondValue);
+			Expect(named, Off, On, L(V, "TriggersServiceGeneralStarted"));
+			Assert.Equal(2, named.Count);
 		}
 
 		[Fact]
@@ -591,6 +599,31 @@ namespace BelveNex.Revisions.Tests
 		}
 
 		#endregion
+
+		[Fact]
+		public void WindowPositionCheckIsReportedByItsFlag()
+		{
+			WindowTriggerConstruct Contains(bool checkPosition) =>
+				Window(t => { t.ContainsControls = true; t.WindowControl.Add(new WindowControl { ID = "c1", CheckPosition = checkPosition, Xpos = "10", Ypos = "20" }); });
+
+			var differences = Support.Compare(Contains(true), Contains(false));
+
+			Assert.Equal(2, differences.Count);
+			Assert.All(differences, d => Assert.Equal(new[] { On, Off }, new[] { d.FirstValue, d.SecondValue }));
+		}
+
+		[Fact]
+		public void WindowControlsWithTheSameIdArePairedOneToOne()
+		{
+			WindowTriggerConstruct Contains(params string[] names) =>
+				Window(t => { t.ContainsControls = true; foreach (var name in names) t.WindowControl.Add(new WindowControl { CheckName = true, Name = name }); });
+
+			var added = Assert.Single(Support.Compare(Contains("OK"), Contains("OK", "Cancel")));
+
+			Assert.Contains("Cancel", added.Description);
+			Assert.Contains(L("Revisions.Metadata", "Commonadded"), added.Description);
+			Assert.Empty(Support.Compare(Contains("OK", "Cancel"), Contains("OK", "Cancel")));
+		}
 
 		[Fact]
 		public void AKindWithoutAComparerGivesAnEmptyList()

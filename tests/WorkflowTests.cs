@@ -199,15 +199,18 @@ namespace BelveNex.Revisions.Tests
 		}
 
 		[Fact]
-		public void AnItemPointingToAMissingObjectBecomesAnErrorEntryNotAnException()
+		public void AnItemPointingToAMissingObjectIsStillComparedToTheEnd()
 		{
 			var first = Revision();
 			var second = Revision();
 			second.Workflow.Items[0].ConstructID = "gone";
+			second.Workflow.Items[0].AgentID = "a2";
 
 			var differences = Support.Compare(first.Workflow, second.Workflow, first.Package, second.Package, Records);
 
-			Assert.Contains(differences, d => d.Description.Contains(Support.Label("Revisions.Workflows", "ItemProp_RegionName")));
+			Assert.Contains(differences, d => d.FirstValue == "Copy" && d.SecondValue == "gone" && d.Description.Contains(Support.Label("Revisions.Workflows", "Property_AssociatedObject")));
+			Assert.Contains(differences, d => d.SecondValue == "File server");
+			Assert.DoesNotContain(differences, d => d.Description.Contains(Support.Label("Revisions.Workflows", "ItemProp_RegionName")));
 		}
 	}
 }

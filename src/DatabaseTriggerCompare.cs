@@ -33,7 +33,6 @@ namespace BelveNex.Revisions
 			// The template receives group, property label, old value and new value in that order.
 			// The password entry is the one exception and uses its own format.
 			string template=  R.ConditionPropertyChildPropertyChanged;
-			string description=string.Empty;
 
 			// Exactly one of the four Empty combinations produces output. When both sides are
 			// empty nothing is reported, and when only one side is empty a single set or cleared

@@ -27,9 +27,7 @@ namespace BelveNex.Revisions
             difference.TypeName = ConstructType.EventLogTrigger.ToString();
 
             string type = string.Empty;
-            string subType = string.Empty;
             string format = R.ConditionPropertyChildPropertyChanged;
-            string trueFalseChangeFormat = string.Empty;
 
             // Only one side empty records a single set or cleared entry with the IDs as values;
             // both empty records nothing, and no behavior differences are added.
@@ -62,7 +60,6 @@ namespace BelveNex.Revisions
                     //Log Type
                     if (eventLogTrigger1.LogType != eventLogTrigger2.LogType)
                     {
-                        subType = "Log";
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = eventLogTrigger1.LogType.ToString();
                         newDiff.SecondValue = eventLogTrigger2.LogType.ToString();
@@ -73,7 +70,6 @@ namespace BelveNex.Revisions
                     //Event Source
                     if (eventLogTrigger1.EventSource != eventLogTrigger2.EventSource)
                     {
-                        subType = "Source";
                         Difference newDiff = difference.Clone();
                         // EventSource, EventCategory and EventDescription are turned into text
                         // with ToString, so a null on either side lands in the catch.
@@ -86,7 +82,6 @@ namespace BelveNex.Revisions
                     //Event Type
                     if (eventLogTrigger1.EventType != eventLogTrigger2.EventType)
                     {
-                        subType = "Type";
                         Difference newDiff = difference.Clone();
                         // The event type is shown through a readable name, not its raw enum text.
                         newDiff.FirstValue = this.EventLogTriggerEventTypeString(eventLogTrigger1.EventType);
@@ -98,7 +93,6 @@ namespace BelveNex.Revisions
                     //Category
                     if (eventLogTrigger1.EventCategory != eventLogTrigger2.EventCategory)
                     {
-                        subType = "Category";
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = eventLogTrigger1.EventCategory.ToString();
                         newDiff.SecondValue = eventLogTrigger2.EventCategory.ToString();
@@ -109,7 +103,6 @@ namespace BelveNex.Revisions
                     //Description
                     if (eventLogTrigger1.EventDescription != eventLogTrigger2.EventDescription)
                     {
-                        subType = "Description";
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = eventLogTrigger1.EventDescription.ToString();
                         newDiff.SecondValue = eventLogTrigger2.EventDescription.ToString();

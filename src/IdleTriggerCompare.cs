@@ -23,9 +23,7 @@ namespace BelveNex.Revisions
             difference.TypeName = ConstructType.IdleTrigger.ToString();
 
             string type = string.Empty;
-            string subType = string.Empty;
             string format = R.ConditionPropertyChildPropertyChanged;
-            string trueFalseChangeFormat = string.Empty;
 
             // Same empty handling as the other triggers: one entry when exactly one side is empty,
             // nothing when both are.
@@ -54,7 +52,6 @@ namespace BelveNex.Revisions
                     //Delay
                     if (idleTrigger1.Delay != idleTrigger2.Delay || idleTrigger1.Measure != idleTrigger2.Measure)
                     {
-                        subType = "Idle period";
                         Difference newDiff = difference.Clone();
                         // FirstValue and SecondValue hold the bare number; the description uses
                         // the text with the unit from GetTimeUnit.

@@ -32,9 +32,7 @@ namespace BelveNex.Revisions
 			difference.TypeName = ConstructType.Trigger.ToString();
 
 			var heading = string.Empty;
-			var propertyChanged = string.Empty;
 			var ifIsEmpty = Conditions.ConditionPropertyChildPropertyChanged;
-			var binaryChange = string.Empty;
 
 			if (firstConstruct.Empty && !secondConstruct.Empty)
 			{
@@ -65,7 +63,6 @@ namespace BelveNex.Revisions
 					// block, and start and end are then reported separately.
 					if (firstConstruct.IPStart != secondConstruct.IPStart || firstConstruct.IPEnd != secondConstruct.IPEnd)
 					{
-						propertyChanged = "IP range start";
 						var diff = difference.Clone();
 						diff.FirstValue = firstConstruct.IPStart.ToString();
 						diff.SecondValue = secondConstruct.IPStart.ToString();
@@ -127,12 +124,9 @@ namespace BelveNex.Revisions
 					// "Any" while still differing, the entry is added with no description.
 					if (firstConstruct.Community != secondConstruct.Community)
 					{
-						propertyChanged = "Community";
 						var diff = difference.Clone();
 						diff.FirstValue = firstConstruct.Community.ToString();
 						diff.SecondValue = secondConstruct.Community.ToString();
-
-						string binaryChange4 = $"'{heading} {Metadata.R.Separator} {GetR(Resources.Triggers.SNMP.R.Community)}'";
 
 						if (diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
 							diff.Description = string.Format(ifIsEmpty,
@@ -163,7 +157,6 @@ namespace BelveNex.Revisions
 
 					if (firstConstruct.Enterprise != secondConstruct.Enterprise)
 					{
-						propertyChanged = "Enterprise OID";
 						var diff = difference.Clone();
 						diff.FirstValue = firstConstruct.Enterprise.ToString();
 						diff.SecondValue = secondConstruct.Enterprise.ToString();
@@ -199,7 +192,6 @@ namespace BelveNex.Revisions
 					// value.
 					if (firstConstruct.GenericType != secondConstruct.GenericType)
 					{
-						propertyChanged = "Trap generic type";
 						var diff = difference.Clone();
 						diff.FirstValue = SNMPTriggerGenericType(firstConstruct.GenericType);
 						diff.SecondValue = SNMPTriggerGenericType(secondConstruct.GenericType);
@@ -213,12 +205,9 @@ namespace BelveNex.Revisions
 
 					if (firstConstruct.SpecificType != secondConstruct.SpecificType)
 					{
-						propertyChanged = "Specific type";
 						var diff = difference.Clone();
 						diff.FirstValue = firstConstruct.SpecificType.ToString();
 						diff.SecondValue = secondConstruct.SpecificType.ToString();
-
-						string binaryChange4 = $"'{heading} {Metadata.R.Separator} {GetR(Resources.Triggers.SNMP.R.TrapSpecificTypes)}'";
 
 						if (diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
 							diff.Description = string.Format(ifIsEmpty,
@@ -251,7 +240,6 @@ namespace BelveNex.Revisions
 					// kept in FirstValue.
 					if (firstConstruct.OIDStringNotation != secondConstruct.OIDStringNotation)
 					{
-						propertyChanged = "OID String Notation";
 						var diff = difference.Clone();
 						diff.FirstValue = BoolToEnabledString(firstConstruct.OIDStringNotation);
 						diff.SecondValue = BoolToEnabledString(secondConstruct.OIDStringNotation);
@@ -265,7 +253,6 @@ namespace BelveNex.Revisions
 
 					if (firstConstruct.TimetickStringNotation != secondConstruct.TimetickStringNotation)
 					{
-						propertyChanged = "Timetick String Notation";
 						var diff = difference.Clone();
 						diff.FirstValue = BoolToEnabledString(firstConstruct.TimetickStringNotation);
 						diff.SecondValue = BoolToEnabledString(secondConstruct.TimetickStringNotation);
@@ -302,7 +289,6 @@ namespace BelveNex.Revisions
 
 					if (firstConstruct.AcceptUnathenticatedTrap != secondConstruct.AcceptUnathenticatedTrap)
 					{
-						propertyChanged = "Accept Unathenticated Trap";
 						var diff = difference.Clone();
 						diff.FirstValue = BoolToEnabledString(firstConstruct.AcceptUnathenticatedTrap);
 						diff.SecondValue = BoolToEnabledString(secondConstruct.AcceptUnathenticatedTrap);
@@ -407,14 +393,12 @@ namespace BelveNex.Revisions
 		/// </summary>
 		private void CompareFunction(SNMPCredential firstSNMPCredential, SNMPCredential secondSNMPCredential)
 		{
-			string propertyChanged = string.Empty;
 			var difference = new Difference();
 			string ifIsEmpty = Conditions.ConditionPropertyChildPropertyChanged;
 			string heading = GetR(Resources.Triggers.SNMP.R.UiAuthentication);
 
 			if (firstSNMPCredential.User != secondSNMPCredential.User)
 			{
-				propertyChanged = "User";
 				var diff = difference.Clone();
 				diff.FirstValue = firstSNMPCredential.User.ToString();
 				diff.SecondValue = secondSNMPCredential.User.ToString();
@@ -431,7 +415,6 @@ namespace BelveNex.Revisions
 
 			if (firstSNMPCredential.AuthenticationAlgorithm != secondSNMPCredential.AuthenticationAlgorithm)
 			{
-				propertyChanged = "Authentication Algorithm";
 				var diff = difference.Clone();
 				diff.FirstValue = GetSNMPAuthenticationAlgorithms(firstSNMPCredential.AuthenticationAlgorithm);
 				diff.SecondValue = GetSNMPAuthenticationAlgorithms(secondSNMPCredential.AuthenticationAlgorithm);
@@ -443,7 +426,6 @@ namespace BelveNex.Revisions
 
 			if (firstSNMPCredential.EncryptionAlgorithm != secondSNMPCredential.EncryptionAlgorithm)
 			{
-				propertyChanged = "Encryption Algorithm";
 				var diff = difference.Clone();
 				diff.FirstValue = GetSNMPEncryptionAlgorithm(firstSNMPCredential.EncryptionAlgorithm);
 				diff.SecondValue = GetSNMPEncryptionAlgorithm(secondSNMPCredential.EncryptionAlgorithm);
@@ -458,7 +440,6 @@ namespace BelveNex.Revisions
 			// description never shows either value.
 			if (firstSNMPCredential.PrivacyPassword != secondSNMPCredential.PrivacyPassword)
 			{
-				propertyChanged = "Privacy Password";
 				var diff = difference.Clone();
 				diff.FirstValue = firstSNMPCredential.PrivacyPassword.ToString();
 				diff.SecondValue = secondSNMPCredential.PrivacyPassword.ToString();
@@ -474,7 +455,6 @@ namespace BelveNex.Revisions
 
 			if (firstSNMPCredential.AuthenticationPassword != secondSNMPCredential.AuthenticationPassword)
 			{
-				propertyChanged = "Authentication Password";
 				var diff = difference.Clone();
 				diff.FirstValue = firstSNMPCredential.AuthenticationPassword.ToString();
 				diff.SecondValue = secondSNMPCredential.AuthenticationPassword.ToString();

@@ -22,11 +22,9 @@ namespace BelveNex.Revisions
             difference.SecondObjectID = Y.ID;
             difference.TypeName = ConstructType.ServiceTrigger.ToString();
             string title = String.Empty;
-            string param = String.Empty;
             // Every entry in the general section uses the changed format, including the started
             // flag, which is rendered as enabled or disabled text.
             string type = R.ConditionPropertyChildPropertyChanged;
-            string word = String.Empty;
             // When exactly one side is empty, only the set/unset change is reported. When both are
             // empty, nothing is reported.
             if (X.Empty && !Y.Empty)
@@ -53,9 +51,6 @@ namespace BelveNex.Revisions
                     title = GetR(AutomationPanel.R.UiGeneral);
                     if (X.Action != Y.Action)
                     {
-                        // param is only assigned and never read in the shown code. The description
-                        // takes its label from the resource lookup.
-                        param = "Service State";
                         Difference nDifference = difference.Clone();
                         nDifference.FirstValue = ServiceTriggerActionString(X.Action);
                         nDifference.SecondValue = ServiceTriggerActionString(Y.Action);
@@ -65,7 +60,6 @@ namespace BelveNex.Revisions
                     }
                     if (X.ServiceName != Y.ServiceName)
                     {
-                        param = "Service Name";
                         Difference nDifference = difference.Clone();
                         nDifference.FirstValue = X.ServiceName;
                         nDifference.SecondValue = Y.ServiceName;
@@ -75,7 +69,6 @@ namespace BelveNex.Revisions
                     }
                     if (X.Started != Y.Started)
                     {
-                        param = "Service Started";
                         Difference nDifference = difference.Clone();
                         nDifference.FirstValue = BoolToEnabledString(X.Started);
                         nDifference.SecondValue = BoolToEnabledString(Y.Started);

@@ -27,9 +27,7 @@ namespace BelveNex.Revisions
 			difference.TypeName = ConstructType.Trigger.ToString();
 
 			var heading = string.Empty;
-			var propertyChanged = string.Empty;
 			var ifIsEmpty = Conditions.ConditionPropertyChildPropertyChanged;
-			var binaryChange = string.Empty;
 
 			if (firstConstruct.Empty && !secondConstruct.Empty)
 			{
@@ -61,7 +59,6 @@ namespace BelveNex.Revisions
 
 				if (firstConstruct.ServiceStarts != secondConstruct.ServiceStarts)
 				{
-					propertyChanged = "Task Service startup";
 					var diff = difference.Clone();
 					diff.FirstValue = BoolToEnabledString(firstConstruct.ServiceStarts);
 					diff.SecondValue = BoolToEnabledString(secondConstruct.ServiceStarts);
@@ -105,7 +102,6 @@ namespace BelveNex.Revisions
 
 					if (!firstArray.Equals(secondArray))
 					{
-						propertyChanged = "Specific user logon";
 						var diff = difference.Clone();
 						diff.FirstValue = firstArray;
 						diff.SecondValue = secondArray;

@@ -22,11 +22,9 @@ namespace BelveNex.Revisions
             metaTemplate.SecondObjectID = WMI2.ID;
             metaTemplate.TypeName = BelveNex.Constructs.v11.ConstructType.WMITrigger.ToString();
             string baseDescription = string.Empty;
-            string propertyForEmptiness = string.Empty;
             // The default format takes four arguments in order: section name, property name, old
             // value, new value.
             string defaultFormat = ConditionsR.ConditionPropertyChildPropertyChanged;
-            string defaultValueFormat = string.Empty;
 
             // Emptiness is checked first: if only one side is empty, a single set-empty or
             // set-not-empty difference replaces all per-setting comparisons. When both are empty,
@@ -59,7 +57,6 @@ namespace BelveNex.Revisions
                     // value to another is shown with both old and new text.
                     if (WMI1.WQLQuery != WMI2.WQLQuery)
                     {
-                        propertyForEmptiness = "WQL";
                         BelveNex.Constructs.v11.Difference diff = metaTemplate.Clone();
                         diff.FirstValue = WMI1.WQLQuery.ToString();
                         diff.SecondValue = WMI2.WQLQuery.ToString();
@@ -75,7 +72,6 @@ namespace BelveNex.Revisions
                     }
                     if (WMI1.Namespace != WMI2.Namespace)
                     {
-                        propertyForEmptiness = "Namespace";
                         BelveNex.Constructs.v11.Difference diff = metaTemplate.Clone();
                         diff.FirstValue = WMI1.Namespace.ToString();
                         diff.SecondValue = WMI2.Namespace.ToString();
@@ -91,7 +87,6 @@ namespace BelveNex.Revisions
                     }
                     if (WMI1.MachineName != WMI2.MachineName)
                     {
-                        propertyForEmptiness = "Use remote computer";
                         BelveNex.Constructs.v11.Difference diff = metaTemplate.Clone();
                         diff.FirstValue = WMI1.MachineName;
                         diff.SecondValue = WMI2.MachineName;
@@ -135,7 +130,6 @@ namespace BelveNex.Revisions
                     }
                     if (WMI1.Username != WMI2.Username)
                     {
-                        propertyForEmptiness = "Username";
                         BelveNex.Constructs.v11.Difference diff = metaTemplate.Clone();
                         diff.FirstValue = WMI1.Username;
                         diff.SecondValue = WMI2.Username;
@@ -180,9 +174,6 @@ namespace BelveNex.Revisions
                         // since the user change above already covers it.
                         if (!string.IsNullOrEmpty(WMI1.Username) && !string.IsNullOrEmpty(WMI2.Username))
                         {
-                            // propertyForEmptiness is assigned in each branch but never read in
-                            // this method.
-                            propertyForEmptiness = "Password";             
                             BelveNex.Constructs.v11.Difference diff = metaTemplate.Clone();
                             diff.FirstValue = WMI1.Password.ToString();
                             diff.SecondValue = WMI2.Password.ToString();
@@ -202,7 +193,6 @@ namespace BelveNex.Revisions
                     // are reported as their ToString forms, for example 30 and 60.
                     if (WMI1.IntervalInSeconds != WMI2.IntervalInSeconds)
                     {
-                        propertyForEmptiness = "Polling interval";
                         BelveNex.Constructs.v11.Difference diff = metaTemplate.Clone();
                         diff.FirstValue = WMI1.IntervalInSeconds.ToString();
                         diff.SecondValue = WMI2.IntervalInSeconds.ToString();

@@ -1316,7 +1316,6 @@ namespace BelveNex.Revisions
             string globalDataType = GetGlobalDatatype(SecondObject.DataType);
 
             string name = FirstObject.Name;
-            string type = FirstObject.DataType.ToString();
 
 
 
@@ -1491,8 +1490,6 @@ namespace BelveNex.Revisions
             string section = RWF.Trigger_RegionName;
             try
             {
-                var comparedItems = new List<WorkFlowTriggerConstruct>();
-                var comparedSecondItems = new List<WorkFlowTriggerConstruct>();
                 Dictionary<string, WorkFlowTriggerConstruct> FirstObjectItems;
 
                 #region handle removed
@@ -1579,7 +1576,6 @@ namespace BelveNex.Revisions
                 string key = string.Empty;
                 string strChanged = RWF.WFItem_ChangedFromTo;
 
-                string groupName = string.Empty;
                 ItemInfo info1 = GetInfoItem(FirstObject, m_CompareManager.FirstPackage);
                 ItemInfo info2 = GetInfoItem(SecondObject, m_CompareManager.SecondPackage);
 
@@ -1845,8 +1841,6 @@ namespace BelveNex.Revisions
             baseDif.FirstObjectID = FirstObject.ID;
             baseDif.SecondObjectID = SecondObject.ID;
             baseDif.TypeName = FirstObject.Type.ToString();
-            string key = string.Empty;
-            string strChanged = RWF.FC_Arrow_ValueChanged;
 
             string const_arrow_type = GetFlowControlArrowTypeString(FirstObject.LinkType);
             string const_arrow_value = ParenthesizeItemName(GetDecisionArrowResultString(FirstObject));

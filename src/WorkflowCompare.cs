@@ -192,10 +192,10 @@ namespace BelveNex.Revisions
                     // "<WFItem> > Task 'Copy' > ".
                     string prefix = string.Format("{0} {1} {2} '{3}' {1} ", RWF.WFItem, RWF.Separator, info.ItemType, info.ItemName);
 
-                    WorkflowItemPropertiesConstruct FirstOverride = (WorkflowItemPropertiesConstruct)m_CompareManager.ResolveWIPropertiesConstructByWIConstructId(FirstWorkflowItem.ID, RevisionManager.PackageIdentifier.FirstPackage);
+                    WorkflowItemPropertiesConstruct FirstOverride = m_CompareManager.ResolveWIPropertiesConstructByWIConstructId(FirstWorkflowItem.ID, RevisionManager.PackageIdentifier.FirstPackage);
                     // The first item's ID also looks up the second override. This is valid because
                     // ContainsKey above proved the same ID exists in the second workflow.
-                    WorkflowItemPropertiesConstruct SecondOverride = (WorkflowItemPropertiesConstruct)m_CompareManager.ResolveWIPropertiesConstructByWIConstructId(FirstWorkflowItem.ID, RevisionManager.PackageIdentifier.SecondPackage);
+                    WorkflowItemPropertiesConstruct SecondOverride = m_CompareManager.ResolveWIPropertiesConstructByWIConstructId(FirstWorkflowItem.ID, RevisionManager.PackageIdentifier.SecondPackage);
                     CompareWorkflowItemProperties(FirstOverride, SecondOverride, prefix);
                 }
             }

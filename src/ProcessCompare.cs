@@ -17,68 +17,68 @@ namespace BelveNex.Revisions
             // The as-casts give null for a non-process object, so the ID reads below would throw
             // outside the try block; RevisionManager only picks this comparer when both objects
             // are of type Process.
-            var firstTask = m_FirstObject as ProcessConstruct;
-            var secondTask = m_SecondObject as ProcessConstruct;
+            var firstProcess = m_FirstObject as ProcessConstruct;
+            var secondProcess = m_SecondObject as ProcessConstruct;
 
             // Template carrying the IDs and type name; each reported change is cloned from it so
             // every entry shares them.
             Difference diff = new Difference();
-            diff.FirstObjectID = firstTask.ID;
-            diff.SecondObjectID = secondTask.ID;
+            diff.FirstObjectID = firstProcess.ID;
+            diff.SecondObjectID = secondProcess.ID;
             diff.TypeName = ConstructType.Process.ToString();
 
             try
             {
                 // String inequality is ordinal and case-sensitive, so a change only in letter case
                 // is reported, and null differs from an empty string.
-                if (firstTask.CommandLine != secondTask.CommandLine)
+                if (firstProcess.CommandLine != secondProcess.CommandLine)
                 {
-                    Difference debugD = diff.Clone();
+                    Difference newDiff = diff.Clone();
 
-                    debugD.FirstValue = firstTask.CommandLine;
-                    debugD.SecondValue = secondTask.CommandLine;
-                    debugD.Description = string.Format(R.ProcessPropertyChanged, GetR(GUI.ModifyProcessUCProcessCommand), debugD.FirstValue, debugD.SecondValue);
-                    Differences.Add(debugD);
+                    newDiff.FirstValue = firstProcess.CommandLine;
+                    newDiff.SecondValue = secondProcess.CommandLine;
+                    newDiff.Description = string.Format(R.ProcessPropertyChanged, GetR(GUI.ModifyProcessUCProcessCommand), newDiff.FirstValue, newDiff.SecondValue);
+                    Differences.Add(newDiff);
                 }
-                if (firstTask.EnvironmentVariables != secondTask.EnvironmentVariables)
+                if (firstProcess.EnvironmentVariables != secondProcess.EnvironmentVariables)
                 {
-                    Difference debugD = diff.Clone();
+                    Difference newDiff = diff.Clone();
 
-                    debugD.FirstValue = firstTask.EnvironmentVariables;
-                    debugD.SecondValue = secondTask.EnvironmentVariables;
-                    debugD.Description = string.Format(R.ProcessPropertyChanged, GetR(GUI.ModifyProcessUCEnvironmentVariables), debugD.FirstValue, debugD.SecondValue);
-                    Differences.Add(debugD);
+                    newDiff.FirstValue = firstProcess.EnvironmentVariables;
+                    newDiff.SecondValue = secondProcess.EnvironmentVariables;
+                    newDiff.Description = string.Format(R.ProcessPropertyChanged, GetR(GUI.ModifyProcessUCEnvironmentVariables), newDiff.FirstValue, newDiff.SecondValue);
+                    Differences.Add(newDiff);
                 }
                 // RunProcessAs is shown through ToString, so the description holds the member
                 // name, not a localized label.
-                if (firstTask.RunProcessAs != secondTask.RunProcessAs)
+                if (firstProcess.RunProcessAs != secondProcess.RunProcessAs)
                 {
-                    Difference debugD = diff.Clone();
+                    Difference newDiff = diff.Clone();
 
-                    debugD.FirstValue = firstTask.RunProcessAs.ToString();
-                    debugD.SecondValue = secondTask.RunProcessAs.ToString();
-                    debugD.Description = string.Format(R.ProcessPropertyChanged, GetR(GUI.ModifyProcessUCRunningContext), debugD.FirstValue, debugD.SecondValue);
-                    Differences.Add(debugD);
+                    newDiff.FirstValue = firstProcess.RunProcessAs.ToString();
+                    newDiff.SecondValue = secondProcess.RunProcessAs.ToString();
+                    newDiff.Description = string.Format(R.ProcessPropertyChanged, GetR(GUI.ModifyProcessUCRunningContext), newDiff.FirstValue, newDiff.SecondValue);
+                    Differences.Add(newDiff);
                 }
-                if (firstTask.WorkingDirectory != secondTask.WorkingDirectory)
+                if (firstProcess.WorkingDirectory != secondProcess.WorkingDirectory)
                 {
-                    Difference debugD = diff.Clone();
+                    Difference newDiff = diff.Clone();
 
-                    debugD.FirstValue = firstTask.WorkingDirectory;
-                    debugD.SecondValue = secondTask.WorkingDirectory;
-                    debugD.Description = string.Format(R.ProcessPropertyChanged, GetR(GUI.ModifyProcessUCWorkingDirectory), debugD.FirstValue, debugD.SecondValue);
-                    Differences.Add(debugD);
+                    newDiff.FirstValue = firstProcess.WorkingDirectory;
+                    newDiff.SecondValue = secondProcess.WorkingDirectory;
+                    newDiff.Description = string.Format(R.ProcessPropertyChanged, GetR(GUI.ModifyProcessUCWorkingDirectory), newDiff.FirstValue, newDiff.SecondValue);
+                    Differences.Add(newDiff);
                 }
             }
             catch (System.Exception ex)
             {
-                RevisionsException SuchAgentEx = new RevisionsException("BelveNex.Revisions.ProcessCompare", ex);
-                ExceptionManager.HandleException(SuchAgentEx);
+                RevisionsException processException = new RevisionsException("BelveNex.Revisions.ProcessCompare", ex);
+                ExceptionManager.HandleException(processException);
 
-                Difference debugD = diff.Clone();
+                Difference newDiff = diff.Clone();
 
-                debugD.Description = string.Format(Metadata.DifferenceReportingErrorMessage, "");
-                Differences.Add(debugD);
+                newDiff.Description = string.Format(Metadata.DifferenceReportingErrorMessage, "");
+                Differences.Add(newDiff);
             }
 
 

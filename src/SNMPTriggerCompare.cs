@@ -32,7 +32,7 @@ namespace BelveNex.Revisions
 			difference.TypeName = ConstructType.Trigger.ToString();
 
 			var heading = string.Empty;
-			var ifIsEmpty = Conditions.ConditionPropertyChildPropertyChanged;
+			var changedFormat = Conditions.ConditionPropertyChildPropertyChanged;
 
 			if (firstConstruct.Empty && !secondConstruct.Empty)
 			{
@@ -71,7 +71,7 @@ namespace BelveNex.Revisions
 						// reported by its label rather than by the raw value.
 						if (diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
 						{
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.AgentIP),
 								GetR(Resources.Triggers.SNMP.R.EnumLabelAnyType),
@@ -83,7 +83,7 @@ namespace BelveNex.Revisions
 
 						if (!diff.FirstValue.Equals("Any") && diff.SecondValue.Equals("Any"))
 						{
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.AgentIP),
 								GetR(Resources.Triggers.SNMP.R.EnumLabelSpecificHost),
@@ -100,7 +100,7 @@ namespace BelveNex.Revisions
 							if (!diff.FirstValue.Equals(diff.SecondValue) && !diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
 							{
 								var label = $"{GetR(Resources.Triggers.SNMP.R.AgentIP)} {Metadata.R.Separator} {GetR(Resources.Triggers.SNMP.R.IPStart)}";
-								diff.Description = string.Format(ifIsEmpty, heading, label, diff.FirstValue, diff.SecondValue);
+								diff.Description = string.Format(changedFormat, heading, label, diff.FirstValue, diff.SecondValue);
 								this.Differences.Add(diff);
 							}
 
@@ -113,7 +113,7 @@ namespace BelveNex.Revisions
 								diff.SecondValue = secondConstruct.IPEnd.ToString();
 
 								var label2 = $"{GetR(Resources.Triggers.SNMP.R.AgentIP)} {Metadata.R.Separator} {GetR(Resources.Triggers.SNMP.R.IPEnd)}";
-								diff.Description = string.Format(ifIsEmpty, heading, label2, diff.FirstValue, diff.SecondValue);
+								diff.Description = string.Format(changedFormat, heading, label2, diff.FirstValue, diff.SecondValue);
 								this.Differences.Add(diff);
 							}
 						}
@@ -129,7 +129,7 @@ namespace BelveNex.Revisions
 						diff.SecondValue = secondConstruct.Community.ToString();
 
 						if (diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.Community),
 								GetR(Resources.Triggers.SNMP.R.EnumLabelAnyCommunity),
@@ -137,7 +137,7 @@ namespace BelveNex.Revisions
 								);
 
 						if (!diff.FirstValue.Equals("Any") && diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.Community),
 								GetR(Resources.Triggers.SNMP.R.EnumLabelSpecificCommunity),
@@ -145,7 +145,7 @@ namespace BelveNex.Revisions
 								);
 
 						if (!diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.SpecificCommunity),
 								diff.FirstValue,
@@ -162,7 +162,7 @@ namespace BelveNex.Revisions
 						diff.SecondValue = secondConstruct.Enterprise.ToString();
 
 						if (diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.EnterpriseOID),
 								GetR(Resources.Triggers.SNMP.R.EnumLabelAnyEnterpriseOID),
@@ -170,7 +170,7 @@ namespace BelveNex.Revisions
 								);
 
 						if (!diff.FirstValue.Equals("Any") && diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.EnterpriseOID),
 								GetR(Resources.Triggers.SNMP.R.EnumLabelSpecificEnterpriseOID),
@@ -178,7 +178,7 @@ namespace BelveNex.Revisions
 								);
 
 						if (!diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.SpecificOID),
 								diff.FirstValue,
@@ -195,7 +195,7 @@ namespace BelveNex.Revisions
 						var diff = difference.Clone();
 						diff.FirstValue = SNMPTriggerGenericType(firstConstruct.GenericType);
 						diff.SecondValue = SNMPTriggerGenericType(secondConstruct.GenericType);
-						diff.Description = string.Format(ifIsEmpty,
+						diff.Description = string.Format(changedFormat,
 							heading,
 							GetR(Resources.Triggers.SNMP.R.TrapTypes),
 							diff.FirstValue,
@@ -210,7 +210,7 @@ namespace BelveNex.Revisions
 						diff.SecondValue = secondConstruct.SpecificType.ToString();
 
 						if (diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.TrapSpecificTypes),
 								GetR(Resources.Triggers.SNMP.R.EnumLabelAnyCode),
@@ -218,7 +218,7 @@ namespace BelveNex.Revisions
 								);
 
 						if (!diff.FirstValue.Equals("Any") && diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.TrapSpecificTypes),
 								GetR(Resources.Triggers.SNMP.R.EnumLabelSpecificCode),
@@ -226,7 +226,7 @@ namespace BelveNex.Revisions
 								);
 
 						if (!diff.FirstValue.Equals("Any") && !diff.SecondValue.Equals("Any"))
-							diff.Description = string.Format(ifIsEmpty,
+							diff.Description = string.Format(changedFormat,
 								heading,
 								GetR(Resources.Triggers.SNMP.R.TrapCode),
 								diff.FirstValue,
@@ -319,18 +319,18 @@ namespace BelveNex.Revisions
 		/// partner are reported as added or removed, and each matched pair is compared field by
 		/// field. Both lists are changed in place.
 		/// </summary>
-		private void HandleAuthenticationUsersComparison(List<SNMPCredential> firstSNMPCredential, List<SNMPCredential> secondSNMPCredential)
+		private void HandleAuthenticationUsersComparison(List<SNMPCredential> firstCredentials, List<SNMPCredential> secondCredentials)
 		{
-			Dictionary<SNMPCredential, SNMPCredential> matchedFunctions = new Dictionary<SNMPCredential, SNMPCredential>();
+			Dictionary<SNMPCredential, SNMPCredential> matchedCredentials = new Dictionary<SNMPCredential, SNMPCredential>();
 			
-			foreach (var first in firstSNMPCredential)
+			foreach (var first in firstCredentials)
 			{
-				foreach (var second in secondSNMPCredential)
+				foreach (var second in secondCredentials)
 				{
 					// Users that share a name apart from case are paired one to one, in list order.
-					if (first.User.ToLower() == second.User.ToLower() && !matchedFunctions.ContainsValue(second)) 
+					if (first.User.ToLower() == second.User.ToLower() && !matchedCredentials.ContainsValue(second)) 
 					{
-						matchedFunctions.Add(first, second);
+						matchedCredentials.Add(first, second);
 						break;
 					}
 				}
@@ -338,17 +338,17 @@ namespace BelveNex.Revisions
 
 			// The removal runs after the pairing loop because removing items while enumerating the
 			// lists would throw.
-			foreach (var first in matchedFunctions.Keys)
+			foreach (var first in matchedCredentials.Keys)
 			{
-				firstSNMPCredential.Remove(first);
-				secondSNMPCredential.Remove(matchedFunctions[first]);
+				firstCredentials.Remove(first);
+				secondCredentials.Remove(matchedCredentials[first]);
 			}
 
-			CompareNonmatchedFunctions(firstSNMPCredential, secondSNMPCredential);
+			CompareNonmatchedCredentials(firstCredentials, secondCredentials);
 
-			foreach (var first in matchedFunctions.Keys)
+			foreach (var first in matchedCredentials.Keys)
 			{
-				CompareFunction(first, matchedFunctions[first]);
+				CompareCredentials(first, matchedCredentials[first]);
 			}
 		}
 
@@ -356,11 +356,11 @@ namespace BelveNex.Revisions
 		/// Whatever remains in the first list existed only in the old version and is reported as
 		/// removed. Whatever remains in the second list is reported as added.
 		/// </summary>
-		private void CompareNonmatchedFunctions(List<SNMPCredential> firstSNMPCredential, List<SNMPCredential> secondSNMPCredential)
+		private void CompareNonmatchedCredentials(List<SNMPCredential> firstCredentials, List<SNMPCredential> secondCredentials)
 		{
-			if (firstSNMPCredential.Count > 0)
+			if (firstCredentials.Count > 0)
 			{
-				foreach (var first in firstSNMPCredential)
+				foreach (var first in firstCredentials)
 				{
 					// These entries come from a new Difference, so they carry no object IDs,
 					// unlike the other entries.
@@ -373,9 +373,9 @@ namespace BelveNex.Revisions
 				}
 			}
 
-			if (secondSNMPCredential.Count > 0)
+			if (secondCredentials.Count > 0)
 			{
-				foreach (var second in secondSNMPCredential)
+				foreach (var second in secondCredentials)
 				{
 					var diff = new Difference();
 					diff.TypeName = ConstructType.Trigger.ToString();
@@ -391,10 +391,10 @@ namespace BelveNex.Revisions
 		/// A matched pair is compared field by field. User can still differ here, though only in
 		/// case, since the pairing ignored case.
 		/// </summary>
-		private void CompareFunction(SNMPCredential firstSNMPCredential, SNMPCredential secondSNMPCredential)
+		private void CompareCredentials(SNMPCredential firstSNMPCredential, SNMPCredential secondSNMPCredential)
 		{
 			var difference = new Difference();
-			string ifIsEmpty = Conditions.ConditionPropertyChildPropertyChanged;
+			string changedFormat = Conditions.ConditionPropertyChildPropertyChanged;
 			string heading = GetR(Resources.Triggers.SNMP.R.UiAuthentication);
 
 			if (firstSNMPCredential.User != secondSNMPCredential.User)
@@ -404,7 +404,7 @@ namespace BelveNex.Revisions
 				diff.SecondValue = secondSNMPCredential.User.ToString();
 
 				var label = $"{GetR(Resources.Triggers.SNMP.R.AcceptUnathenticatedTrap)} {Metadata.R.Separator} '{firstSNMPCredential.User.ToString()}' {Metadata.R.Separator} {GetR(Resources.Triggers.SNMP.R.User)}";
-				diff.Description = string.Format(ifIsEmpty,
+				diff.Description = string.Format(changedFormat,
 					heading,
 					label,
 					diff.FirstValue,
@@ -420,7 +420,7 @@ namespace BelveNex.Revisions
 				diff.SecondValue = GetSNMPAuthenticationAlgorithms(secondSNMPCredential.AuthenticationAlgorithm);
 
 				string binaryChange = $"{GetR(Resources.Triggers.SNMP.R.AcceptUnathenticatedTrap)} {Metadata.R.Separator} '{firstSNMPCredential.User.ToString()}' {Metadata.R.Separator} {GetR(Resources.Triggers.SNMP.R.Authentication)}";
-				diff.Description = string.Format(ifIsEmpty, heading, binaryChange, diff.FirstValue, diff.SecondValue);
+				diff.Description = string.Format(changedFormat, heading, binaryChange, diff.FirstValue, diff.SecondValue);
 				this.Differences.Add(diff);
 			}
 
@@ -431,7 +431,7 @@ namespace BelveNex.Revisions
 				diff.SecondValue = GetSNMPEncryptionAlgorithm(secondSNMPCredential.EncryptionAlgorithm);
 
 				string binaryChange = $"{GetR(Resources.Triggers.SNMP.R.AcceptUnathenticatedTrap)} {Metadata.R.Separator} '{firstSNMPCredential.User.ToString()}' {Metadata.R.Separator} {GetR(Resources.Triggers.SNMP.R.Encryption)}";
-				diff.Description = string.Format(ifIsEmpty, heading, binaryChange, diff.FirstValue, diff.SecondValue);
+				diff.Description = string.Format(changedFormat, heading, binaryChange, diff.FirstValue, diff.SecondValue);
 				this.Differences.Add(diff);
 			}
 

@@ -27,7 +27,7 @@ namespace BelveNex.Revisions
 			difference.TypeName = ConstructType.Trigger.ToString();
 
 			var heading = string.Empty;
-			var ifIsEmpty = Conditions.ConditionPropertyChildPropertyChanged;
+			var changedFormat = Conditions.ConditionPropertyChildPropertyChanged;
 
 			if (firstConstruct.Empty && !secondConstruct.Empty)
 			{
@@ -62,7 +62,7 @@ namespace BelveNex.Revisions
 					var diff = difference.Clone();
 					diff.FirstValue = BoolToEnabledString(firstConstruct.ServiceStarts);
 					diff.SecondValue = BoolToEnabledString(secondConstruct.ServiceStarts);
-					diff.Description = string.Format(ifIsEmpty, heading, GetR(Resources.Triggers.Startup.R.TriggersLogonGeneralTaskService),
+					diff.Description = string.Format(changedFormat, heading, GetR(Resources.Triggers.Startup.R.TriggersLogonGeneralTaskService),
 						diff.FirstValue, diff.SecondValue);
 					this.Differences.Add(diff);
 				}
@@ -97,15 +97,15 @@ namespace BelveNex.Revisions
 					// matters, so the same users in a different order count as a change. ToArray
 					// throws if any element is not a string, and the catch then reports an error
 					// for the General heading.
-					string firstArray = string.Join(";", firstConstruct.User.ToArray(typeof(string)) as string[]);
-					string secondArray = string.Join(";", secondConstruct.User.ToArray(typeof(string)) as string[]);
+					string firstUsers = string.Join(";", firstConstruct.User.ToArray(typeof(string)) as string[]);
+					string secondUsers = string.Join(";", secondConstruct.User.ToArray(typeof(string)) as string[]);
 
-					if (!firstArray.Equals(secondArray))
+					if (!firstUsers.Equals(secondUsers))
 					{
 						var diff = difference.Clone();
-						diff.FirstValue = firstArray;
-						diff.SecondValue = secondArray;
-						diff.Description = string.Format(ifIsEmpty, heading, GetR(Resources.Triggers.Startup.R.TriggersLogonGeneralSpecificUser),
+						diff.FirstValue = firstUsers;
+						diff.SecondValue = secondUsers;
+						diff.Description = string.Format(changedFormat, heading, GetR(Resources.Triggers.Startup.R.TriggersLogonGeneralSpecificUser),
 							diff.FirstValue, diff.SecondValue);
 						this.Differences.Add(diff);
 					}

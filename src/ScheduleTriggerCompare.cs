@@ -4,7 +4,7 @@ using BelveNex.Utilities.v11;
 using BelveNex.Constructs.v11;
 using R = BelveNex.Resources.Revisions.Conditions.R;
 using D = BelveNex.Resources.Revisions.Metadata.R;
-using AutomationPanel = BelveNex.Resources.Triggers.Schedule;
+using Schedule = BelveNex.Resources.Triggers.Schedule;
 
 namespace BelveNex.Revisions
 {
@@ -48,7 +48,7 @@ namespace BelveNex.Revisions
             else if (!X.Empty && !Y.Empty)
             {
                 //Schedule UI
-                string title = GetR(AutomationPanel.R.UiGeneral);
+                string title = GetR(Schedule.R.UiGeneral);
 
                 #region Schedule
                 try
@@ -63,7 +63,7 @@ namespace BelveNex.Revisions
                         nDifference.FirstValue = ScheduleTriggerScheduleEntry(X.ScheduleType, X.ScheduleType == ScheduleType.Monthly ? X.MonthInterval.ToString() : X.Frequency);
                         nDifference.SecondValue = ScheduleTriggerScheduleEntry(Y.ScheduleType, Y.ScheduleType == ScheduleType.Monthly ? Y.MonthInterval.ToString() : Y.Frequency);
                         nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                            title, GetR(AutomationPanel.R.TriggersScheduleGeneralInterval), nDifference.FirstValue, nDifference.SecondValue);
+                            title, GetR(Schedule.R.TriggersScheduleGeneralInterval), nDifference.FirstValue, nDifference.SecondValue);
                         Differences.Add(nDifference);
                     }
                     else
@@ -80,7 +80,7 @@ namespace BelveNex.Revisions
                             nDifference.FirstValue = ScheduleTriggerScheduleEntry(X.ScheduleType, X.Frequency);
                             nDifference.SecondValue = ScheduleTriggerScheduleEntry(Y.ScheduleType, Y.Frequency);
                             nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                                title, GetR(AutomationPanel.R.TriggersScheduleGeneralInterval), nDifference.FirstValue, nDifference.SecondValue);
+                                title, GetR(Schedule.R.TriggersScheduleGeneralInterval), nDifference.FirstValue, nDifference.SecondValue);
                             Differences.Add(nDifference);
                         }
                         else if (X.ScheduleType == ScheduleType.Weekly)
@@ -91,7 +91,7 @@ namespace BelveNex.Revisions
                                 nDifference.FirstValue = ScheduleTriggerScheduleEntry(X.ScheduleType, X.Frequency);
                                 nDifference.SecondValue = ScheduleTriggerScheduleEntry(Y.ScheduleType, Y.Frequency);
                                 nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                                    title, GetR(AutomationPanel.R.TriggersScheduleGeneralInterval), nDifference.FirstValue, nDifference.SecondValue);
+                                    title, GetR(Schedule.R.TriggersScheduleGeneralInterval), nDifference.FirstValue, nDifference.SecondValue);
                                 Differences.Add(nDifference);
                             }
 
@@ -107,14 +107,14 @@ namespace BelveNex.Revisions
                                 if (!X.Day.Contains(day) && Y.Day.Contains(day))
                                 {
                                     Difference nDifference = difference.Clone();
-                                    string param = string.Format("{0} {1} {2}", GetR(AutomationPanel.R.EnumLabelWeek), R.CommonSeparator, ScheduleTriggerWeekdayEntry(day));
+                                    string param = string.Format("{0} {1} {2}", GetR(Schedule.R.EnumLabelWeek), R.CommonSeparator, ScheduleTriggerWeekdayEntry(day));
                                     nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, title, param, BoolToEnabledString(true));
                                     Differences.Add(nDifference);
                                 }
                                 else if (X.Day.Contains(day) && !Y.Day.Contains(day))
                                 {
                                     Difference nDifference = difference.Clone();
-                                    string param = string.Format("{0} {1} {2}", GetR(AutomationPanel.R.EnumLabelWeek), R.CommonSeparator, ScheduleTriggerWeekdayEntry(day));
+                                    string param = string.Format("{0} {1} {2}", GetR(Schedule.R.EnumLabelWeek), R.CommonSeparator, ScheduleTriggerWeekdayEntry(day));
                                     nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, title, param, BoolToEnabledString(false));
                                     Differences.Add(nDifference);
                                 }
@@ -128,7 +128,7 @@ namespace BelveNex.Revisions
                                 nDifference.FirstValue = ScheduleTriggerScheduleEntry(X.ScheduleType, X.MonthInterval.ToString());
                                 nDifference.SecondValue = ScheduleTriggerScheduleEntry(Y.ScheduleType, Y.MonthInterval.ToString());
                                 nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                                    title, GetR(AutomationPanel.R.TriggersScheduleGeneralInterval), nDifference.FirstValue, nDifference.SecondValue);
+                                    title, GetR(Schedule.R.TriggersScheduleGeneralInterval), nDifference.FirstValue, nDifference.SecondValue);
                                 Differences.Add(nDifference);
                             }
                             // Measure and Frequency are rendered together as one month entry. When
@@ -139,7 +139,7 @@ namespace BelveNex.Revisions
                                 nDifference.FirstValue = ScheduleTriggerMonthEntry(X.Measure, X.Frequency);
                                 nDifference.SecondValue = ScheduleTriggerMonthEntry(Y.Measure, Y.Frequency);
                                 nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                                    title, GetR(AutomationPanel.R.EnumLabelMonth), nDifference.FirstValue, nDifference.SecondValue);
+                                    title, GetR(Schedule.R.EnumLabelMonth), nDifference.FirstValue, nDifference.SecondValue);
                                 Differences.Add(nDifference);
                             }
                             else if (X.Frequency != Y.Frequency)
@@ -148,7 +148,7 @@ namespace BelveNex.Revisions
                                 nDifference.FirstValue = ScheduleTriggerMonthEntry(X.Measure, X.Frequency);
                                 nDifference.SecondValue = ScheduleTriggerMonthEntry(Y.Measure, Y.Frequency);
                                 nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                                    title, GetR(AutomationPanel.R.EnumLabelMonth), nDifference.FirstValue, nDifference.SecondValue);
+                                    title, GetR(Schedule.R.EnumLabelMonth), nDifference.FirstValue, nDifference.SecondValue);
                                 Differences.Add(nDifference);
                             }
 
@@ -188,7 +188,7 @@ namespace BelveNex.Revisions
                                 else
                                 {
                                     Difference nDifference = difference.Clone();
-                                    string param = string.Format("{0} {1} {2} {1} {3}", GetR(AutomationPanel.R.EnumLabelMonth), R.CommonSeparator, GetR(AutomationPanel.R.SelectMonths), ScheduleTriggerMonthEntry(month));
+                                    string param = string.Format("{0} {1} {2} {1} {3}", GetR(Schedule.R.EnumLabelMonth), R.CommonSeparator, GetR(Schedule.R.SelectMonths), ScheduleTriggerMonthEntry(month));
                                     nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, title, param, BoolToEnabledString(false));
                                     Differences.Add(nDifference);
                                 }
@@ -196,7 +196,7 @@ namespace BelveNex.Revisions
                             foreach (string month in monthsY)
                             {
                                 Difference nDifference = difference.Clone();
-                                string param = string.Format("{0} {1} {2} {1} {3}", GetR(AutomationPanel.R.EnumLabelMonth), R.CommonSeparator, GetR(AutomationPanel.R.SelectMonths), ScheduleTriggerMonthEntry(month));
+                                string param = string.Format("{0} {1} {2} {1} {3}", GetR(Schedule.R.EnumLabelMonth), R.CommonSeparator, GetR(Schedule.R.SelectMonths), ScheduleTriggerMonthEntry(month));
                                 nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, title, param, BoolToEnabledString(true));
                                 Differences.Add(nDifference);
                             }
@@ -218,7 +218,7 @@ namespace BelveNex.Revisions
                                     tasksY.Remove(day);
                                 } else {
                                     var nDifference = difference.Clone();
-                                    var param = $"{GetR(AutomationPanel.R.EnumLabelCustom)} {R.CommonSeparator} {day}";
+                                    var param = $"{GetR(Schedule.R.EnumLabelCustom)} {R.CommonSeparator} {day}";
                                     nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, title, param, BoolToAddedRemoved(false));
                                     Differences.Add(nDifference);
                                 }
@@ -227,7 +227,7 @@ namespace BelveNex.Revisions
 
                             foreach (var day in tasksY) {
                                 var nDifference = difference.Clone();
-                                var param = $"{GetR(AutomationPanel.R.EnumLabelCustom)} {R.CommonSeparator} {day}";
+                                var param = $"{GetR(Schedule.R.EnumLabelCustom)} {R.CommonSeparator} {day}";
                                 nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, title, param, BoolToAddedRemoved(true));
                                 Differences.Add(nDifference);
                             }
@@ -245,7 +245,7 @@ namespace BelveNex.Revisions
                                     holidaysY.Remove(holiday);
                                 else {
                                     var nDifference = difference.Clone();
-                                    var param = $"{GetR(AutomationPanel.R.EnumLabelHoliday)} {R.CommonSeparator} {holiday}";
+                                    var param = $"{GetR(Schedule.R.EnumLabelHoliday)} {R.CommonSeparator} {holiday}";
                                     nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, title, param, BoolToAddedRemoved(false));
                                     Differences.Add(nDifference);
                                 }
@@ -253,7 +253,7 @@ namespace BelveNex.Revisions
 
                             foreach ( var holiday in holidaysY ) {
                                 var nDifference = difference.Clone();
-                                var param = $"{GetR(AutomationPanel.R.EnumLabelHoliday)} {R.CommonSeparator} {holiday}";
+                                var param = $"{GetR(Schedule.R.EnumLabelHoliday)} {R.CommonSeparator} {holiday}";
                                 nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, title, param, BoolToAddedRemoved(true));
                                 Differences.Add(nDifference);
                             }
@@ -267,7 +267,7 @@ namespace BelveNex.Revisions
                             nDifference.FirstValue = X.NextLaunchDate.ToString();
                             nDifference.SecondValue = Y.NextLaunchDate.ToString();
                             nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                                title, GetR(AutomationPanel.R.TriggersScheduleGeneralNext), nDifference.FirstValue, nDifference.SecondValue);
+                                title, GetR(Schedule.R.TriggersScheduleGeneralNext), nDifference.FirstValue, nDifference.SecondValue);
                             Differences.Add(nDifference);
                         }
                     }
@@ -286,7 +286,7 @@ namespace BelveNex.Revisions
                 #endregion
 
                 //End Date UI
-                title = GetR(AutomationPanel.R.UiEndDate);
+                title = GetR(Schedule.R.UiEndDate);
                 #region End Date
                 try
                 {
@@ -302,7 +302,7 @@ namespace BelveNex.Revisions
                         // The enabled/disabled format takes only the new state, so FirstValue is
                         // stored on the entry but does not appear in the description.
                         nDifference.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled,
-                            title, GetR(AutomationPanel.R.TriggersScheduleEndDateEnd), nDifference.SecondValue);
+                            title, GetR(Schedule.R.TriggersScheduleEndDateEnd), nDifference.SecondValue);
                         Differences.Add(nDifference);
                     }
                     else if (XEnabled && YEnabled)
@@ -315,7 +315,7 @@ namespace BelveNex.Revisions
                             nDifference.FirstValue = X.End;
                             nDifference.SecondValue = Y.End;
                             nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                                title, GetR(AutomationPanel.R.TriggersScheduleEndDateEnd), nDifference.FirstValue, nDifference.SecondValue);
+                                title, GetR(Schedule.R.TriggersScheduleEndDateEnd), nDifference.FirstValue, nDifference.SecondValue);
                             Differences.Add(nDifference);
                         }
                     }
@@ -331,7 +331,7 @@ namespace BelveNex.Revisions
                 #endregion
 
                 //Rescheduling UI
-                title = GetR(AutomationPanel.R.UiRescheduling);
+                title = GetR(Schedule.R.UiRescheduling);
                 #region Rescheduling
                 try
                 {
@@ -343,7 +343,7 @@ namespace BelveNex.Revisions
                         nDifference.FirstValue = ScheduleTriggerOnTaskLate(X.OnTaskLate);
                         nDifference.SecondValue = ScheduleTriggerOnTaskLate(Y.OnTaskLate);
                         nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                            title, GetR(AutomationPanel.R.TriggersScheduleReschedulingLate), nDifference.FirstValue, nDifference.SecondValue);
+                            title, GetR(Schedule.R.TriggersScheduleReschedulingLate), nDifference.FirstValue, nDifference.SecondValue);
                         Differences.Add(nDifference);
                     }
                     if (X.Reschedule != Y.Reschedule)
@@ -352,7 +352,7 @@ namespace BelveNex.Revisions
                         nDifference.FirstValue = ScheduleTriggerReschedule(X.Reschedule);
                         nDifference.SecondValue = ScheduleTriggerReschedule(Y.Reschedule);
                         nDifference.Description = string.Format(R.ConditionPropertyChildPropertyChanged,
-                            title, GetR(AutomationPanel.R.TriggersScheduleReschedulingReschedule), nDifference.FirstValue, nDifference.SecondValue);
+                            title, GetR(Schedule.R.TriggersScheduleReschedulingReschedule), nDifference.FirstValue, nDifference.SecondValue);
                         Differences.Add(nDifference);
                     }
                 }

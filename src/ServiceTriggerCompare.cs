@@ -3,7 +3,7 @@ using BelveNex.Constructs.v11;
 using BelveNex.Utilities.v11;
 using R = BelveNex.Resources.Revisions.Conditions.R;
 using D = BelveNex.Resources.Revisions.Metadata.R;
-using AutomationPanel = BelveNex.Resources.Triggers.Service;
+using Service = BelveNex.Resources.Triggers.Service;
 
 namespace BelveNex.Revisions
 {
@@ -24,7 +24,7 @@ namespace BelveNex.Revisions
             string title = String.Empty;
             // Every entry in the general section uses the changed format, including the started
             // flag, which is rendered as enabled or disabled text.
-            string type = R.ConditionPropertyChildPropertyChanged;
+            string format = R.ConditionPropertyChildPropertyChanged;
             // When exactly one side is empty, only the set/unset change is reported. When both are
             // empty, nothing is reported.
             if (X.Empty && !Y.Empty)
@@ -48,13 +48,13 @@ namespace BelveNex.Revisions
                 //General UI
                 try
                 {
-                    title = GetR(AutomationPanel.R.UiGeneral);
+                    title = GetR(Service.R.UiGeneral);
                     if (X.Action != Y.Action)
                     {
                         Difference nDifference = difference.Clone();
                         nDifference.FirstValue = ServiceTriggerActionString(X.Action);
                         nDifference.SecondValue = ServiceTriggerActionString(Y.Action);
-                        nDifference.Description = string.Format(type, title, GetR(AutomationPanel.R.TriggersServiceAction),
+                        nDifference.Description = string.Format(format, title, GetR(Service.R.TriggersServiceAction),
                             nDifference.FirstValue, nDifference.SecondValue);
                         Differences.Add(nDifference);
                     }
@@ -63,7 +63,7 @@ namespace BelveNex.Revisions
                         Difference nDifference = difference.Clone();
                         nDifference.FirstValue = X.ServiceName;
                         nDifference.SecondValue = Y.ServiceName;
-                        nDifference.Description = string.Format(type, title, GetR(AutomationPanel.R.TriggersServiceGeneralName),
+                        nDifference.Description = string.Format(format, title, GetR(Service.R.TriggersServiceGeneralName),
                             nDifference.FirstValue, nDifference.SecondValue);
                         Differences.Add(nDifference);
                     }
@@ -72,7 +72,7 @@ namespace BelveNex.Revisions
                         Difference nDifference = difference.Clone();
                         nDifference.FirstValue = BoolToEnabledString(X.Started);
                         nDifference.SecondValue = BoolToEnabledString(Y.Started);
-                        nDifference.Description = string.Format(type, title, GetR(AutomationPanel.R.TriggersServiceGeneralStarted),
+                        nDifference.Description = string.Format(format, title, GetR(Service.R.TriggersServiceGeneralStarted),
                             nDifference.FirstValue, nDifference.SecondValue);
                         Differences.Add(nDifference);
                     }

@@ -3,7 +3,7 @@ using BelveNex.Utilities.v11;
 using ConditionsR = BelveNex.Resources.Revisions.Conditions.R;
 using Metadata = BelveNex.Resources.Revisions.Metadata.R;
 using R = BelveNex.Resources.Triggers.WMI.R;
-using CTWMITriggerConstruct = BelveNex.Constructs.v11.WMITriggerConstruct;
+using BelveNex.Constructs.v11;
 
 namespace BelveNex.Revisions
 {
@@ -13,8 +13,8 @@ namespace BelveNex.Revisions
         {
             // The as casts give null when an object is not a WMI trigger, and the ID access below
             // would then throw; this method relies on both objects being WMI trigger constructs.
-            CTWMITriggerConstruct WMI1 = m_FirstObject as CTWMITriggerConstruct;
-            CTWMITriggerConstruct WMI2 = m_SecondObject as CTWMITriggerConstruct;
+            WMITriggerConstruct WMI1 = m_FirstObject as WMITriggerConstruct;
+            WMITriggerConstruct WMI2 = m_SecondObject as WMITriggerConstruct;
             // Each reported difference is a clone of this template, so every entry carries the
             // same two object IDs and trigger type name.
             var metaTemplate = new BelveNex.Constructs.v11.Difference();

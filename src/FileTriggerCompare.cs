@@ -286,9 +286,9 @@ namespace BelveNex.Revisions
                             newDiff.SecondValue = fileTrigger2.UserName;
                             // The label reads as the other-account name, the shared separator and
                             // the field name.
-                            string clazz = string.Format("{0} {1} {2}", this.FileTriggerUserString(FileTriggerUser.OtherUserAccount), R.CommonSeparator, GetR(File.R.TriggersFileUserName));
+                            string propertyName = string.Format("{0} {1} {2}", this.FileTriggerUserString(FileTriggerUser.OtherUserAccount), R.CommonSeparator, GetR(File.R.TriggersFileUserName));
 
-                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type3, clazz, newDiff.FirstValue, newDiff.SecondValue);
+                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type3, propertyName, newDiff.FirstValue, newDiff.SecondValue);
                             this.Differences.Add(newDiff);
                         }
 
@@ -301,11 +301,11 @@ namespace BelveNex.Revisions
 
                             // This label begins with the this-user text, unlike the username and
                             // domain labels.
-                            string clazz = string.Format("{0} {1} {2}", GetR(File.R.TriggersFileUserThis), R.CommonSeparator, GetR(File.R.TriggersFileUserPassword));
+                            string propertyName = string.Format("{0} {1} {2}", GetR(File.R.TriggersFileUserThis), R.CommonSeparator, GetR(File.R.TriggersFileUserPassword));
 
                             // The password description uses the encrypted-property format, which
                             // gets no values, so the passwords do not appear in the text.
-                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEncrypted, type3, clazz);
+                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEncrypted, type3, propertyName);
                             this.Differences.Add(newDiff);
                         }
 
@@ -315,9 +315,9 @@ namespace BelveNex.Revisions
                             Difference newDiff = difference.Clone();
                             newDiff.FirstValue = fileTrigger1.Domain;
                             newDiff.SecondValue = fileTrigger2.Domain;
-                            string clazz = string.Format("{0} {1} {2}", this.FileTriggerUserString(FileTriggerUser.OtherUserAccount), R.CommonSeparator, GetR(File.R.TriggersFileUserDomain));
+                            string propertyName = string.Format("{0} {1} {2}", this.FileTriggerUserString(FileTriggerUser.OtherUserAccount), R.CommonSeparator, GetR(File.R.TriggersFileUserDomain));
 
-                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type3, clazz, newDiff.FirstValue, newDiff.SecondValue);
+                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type3, propertyName, newDiff.FirstValue, newDiff.SecondValue);
                             this.Differences.Add(newDiff);
                         }
                     }

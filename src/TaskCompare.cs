@@ -63,9 +63,9 @@ namespace BelveNex.Revisions
                     RevisionsException taskVariablesException = new RevisionsException(m_ExceptionPrefix + "TaskVariables", ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(taskVariablesException);
 
-                    Difference fileMissingDifference = new Difference();
-                    fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "TaskVariables");
-                    Differences.Add(fileMissingDifference);
+                    Difference errorDifference = new Difference();
+                    errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "TaskVariables");
+                    Differences.Add(errorDifference);
                 }
 
                 try
@@ -77,9 +77,9 @@ namespace BelveNex.Revisions
                     RevisionsException taskAttachmentsException = new RevisionsException(m_ExceptionPrefix + "TaskAttachments", ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(taskAttachmentsException);
 
-                    Difference fileMissingDifference = new Difference();
-                    fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "TaskAttachments");
-                    Differences.Add(fileMissingDifference);
+                    Difference errorDifference = new Difference();
+                    errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "TaskAttachments");
+                    Differences.Add(errorDifference);
                 }
 
                 HandleFunctionsComparison(firstFinalConstructTask.Functions, secondFinalConstructTask.Functions);
@@ -118,12 +118,12 @@ namespace BelveNex.Revisions
             }
 
             // We removed the variables from the list we iterated over to avoid the negative effects of List.Remove() on looped elements.
-            foreach (Variable functionKey in matchingTaskVariables.Keys)
+            foreach (Variable variableKey in matchingTaskVariables.Keys)
             {
                 // Removal is done after both loops because changing a list inside its own foreach
                 // throws.
-                firstTaskVariables.Remove(functionKey);
-                secondTaskVariables.Remove(matchingTaskVariables[functionKey]);
+                firstTaskVariables.Remove(variableKey);
+                secondTaskVariables.Remove(matchingTaskVariables[variableKey]);
             }
 
             // Run comparisons.  
@@ -604,9 +604,9 @@ namespace BelveNex.Revisions
                 RevisionsException functionMetaException = new RevisionsException(m_ExceptionPrefix + "FunctionMeta", ex);
                 BelveNex.Utilities.v11.ExceptionManager.HandleException(functionMetaException);
 
-                Difference fileMissingDifference = new Difference();
-                fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "FunctionMeta");
-                Differences.Add(fileMissingDifference);
+                Difference errorDifference = new Difference();
+                errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "FunctionMeta");
+                Differences.Add(errorDifference);
             }
 
             // Matched parameters are removed from the functions' own Parameters lists, so those
@@ -649,9 +649,9 @@ namespace BelveNex.Revisions
                 RevisionsException functionParameterException = new RevisionsException(m_ExceptionPrefix + "FunctionParameter", ex);
                 BelveNex.Utilities.v11.ExceptionManager.HandleException(functionParameterException);
 
-                Difference fileMissingDifference = new Difference();
-                fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "FunctionParameter");
-                Differences.Add(fileMissingDifference);
+                Difference errorDifference = new Difference();
+                errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "FunctionParameter");
+                Differences.Add(errorDifference);
             }
 
             try
@@ -665,9 +665,9 @@ namespace BelveNex.Revisions
                 RevisionsException functionStepsException = new RevisionsException(m_ExceptionPrefix + "FunctionSteps", ex);
                 BelveNex.Utilities.v11.ExceptionManager.HandleException(functionStepsException);
 
-                Difference fileMissingDifference = new Difference();
-                fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "FunctionSteps");
-                Differences.Add(fileMissingDifference);
+                Difference errorDifference = new Difference();
+                errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, "FunctionSteps");
+                Differences.Add(errorDifference);
             }
         }
 
@@ -1424,9 +1424,9 @@ namespace BelveNex.Revisions
                     RevisionsException logonPropertyException = new RevisionsException(m_ExceptionPrefix + logonPageGenName, ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(logonPropertyException);
 
-                    Difference fileMissingDifference = genDifference.Clone();
-                    fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, logonPageGenName);
-                    differences.Add(fileMissingDifference);
+                    Difference errorDifference = genDifference.Clone();
+                    errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, logonPageGenName);
+                    differences.Add(errorDifference);
                 }
 
                 string executionPageGenName = GetR(BelveNex.Resources.SMC.GUI.R.PropertyUCsTaskUCsExecutionUC);
@@ -1492,9 +1492,9 @@ namespace BelveNex.Revisions
                     RevisionsException executionPropertyException = new RevisionsException(m_ExceptionPrefix + executionPageGenName, ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(executionPropertyException);
 
-                    Difference fileMissingDifference = genDifference.Clone();
-                    fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, executionPageGenName);
-                    differences.Add(fileMissingDifference);
+                    Difference errorDifference = genDifference.Clone();
+                    errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, executionPageGenName);
+                    differences.Add(errorDifference);
                 }
 
                 string errorNotificationPageGenName = GetR(BelveNex.Resources.SMC.GUI.R.PropertyUCsTaskUCsErrorNotificationUC);
@@ -1589,9 +1589,9 @@ namespace BelveNex.Revisions
                     RevisionsException errorNotificationPropertyException = new RevisionsException(m_ExceptionPrefix + errorNotificationPageGenName, ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(errorNotificationPropertyException);
 
-                    Difference fileMissingDifference = genDifference.Clone();
-                    fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, errorNotificationPageGenName);
-                    differences.Add(fileMissingDifference);
+                    Difference errorDifference = genDifference.Clone();
+                    errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, errorNotificationPageGenName);
+                    differences.Add(errorDifference);
                 }
 
                 string priorityPageGenName = GetR(BelveNex.Resources.SMC.GUI.R.PropertyUCsTaskUCsPriorityUC);
@@ -1691,9 +1691,9 @@ namespace BelveNex.Revisions
                     RevisionsException priorityPropertyException = new RevisionsException(m_ExceptionPrefix + priorityPageGenName, ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(priorityPropertyException);
 
-                    Difference fileMissingDifference = genDifference.Clone();
-                    fileMissingDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, priorityPageGenName);
-                    differences.Add(fileMissingDifference);
+                    Difference errorDifference = genDifference.Clone();
+                    errorDifference.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, priorityPageGenName);
+                    differences.Add(errorDifference);
                 }
             }
 

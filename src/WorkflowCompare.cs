@@ -209,12 +209,12 @@ namespace BelveNex.Revisions
             {
                 // BaseCompareDiff is used only as the template for this style change. All other
                 // differences in this method come from the helper comparers.
-                Difference lared = BaseCompareDiff.Clone();
-                lared.FirstValue = GetLinkLayoutName(FirstWF.LinkType);
-                lared.SecondValue = GetLinkLayoutName(SecondWF.LinkType);
-                lared.Description = string.Format(RWF.FC_Arrow_StyleChanged, lared.FirstValue, lared.SecondValue);
+                Difference styleDifference = BaseCompareDiff.Clone();
+                styleDifference.FirstValue = GetLinkLayoutName(FirstWF.LinkType);
+                styleDifference.SecondValue = GetLinkLayoutName(SecondWF.LinkType);
+                styleDifference.Description = string.Format(RWF.FC_Arrow_StyleChanged, styleDifference.FirstValue, styleDifference.SecondValue);
 
-                this.Differences.Add(lared);
+                this.Differences.Add(styleDifference);
             }
 
             foreach (WorkFlowLinkConstruct FirstWorkflowItem in FirstWF.Links)

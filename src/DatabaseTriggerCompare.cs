@@ -101,8 +101,7 @@ namespace BelveNex.Revisions
 						d2.SecondValue = t2.Password.ToString();
 						// Password is the only setting compared through the decryption helper
 						// rather than by raw text, so two stored values that differ only in their
-						// encrypted form but decrypt to the same text add no difference. The 14
-						// and false arguments are passed through as they stand.
+						// encrypted form but decrypt to the same text add no difference.
 						if (StringManager.CompareDecyptedBelveNexString(d2.FirstValue , d2.SecondValue, 14, false) == false)
 						{
 							// This description names only the group and property and leaves the

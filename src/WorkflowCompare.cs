@@ -1541,9 +1541,8 @@ namespace BelveNex.Revisions
 
                 #endregion
 
-                // Triggers go through the same detail comparison as items. The shown code calls
-                // CompareWorkflowItemDetails with WorkFlowTriggerConstruct values, so triggers are
-                // treated as workflow items there.
+                // Triggers go through the same detail comparison as items. CompareWorkflowItemDetails
+                // takes WorkFlowTriggerConstruct values as workflow items.
                 foreach (var fWFItem in FirstWorkFlowTriggers.Values)
                 {
                     WorkFlowTriggerConstruct sWFitem = SecondWorkFlowTriggers[fWFItem.ID];

@@ -45,10 +45,10 @@ namespace BelveNex.Utilities.v11
 		}
 
 		/// <summary>
-		/// True when both stored values hold the same plain text. sourceId is the number of the
-		/// calling trigger kind, named in the trace when a value cannot be decrypted; such a pair
-		/// counts as different, so the change is still reported. ignoreCase compares the plain
-		/// texts without regard to case; secrets pass false.
+		/// True when both stored values hold the same plain text. sourceId, a number each caller
+		/// passes, is named in the trace when a value cannot be decrypted; such a pair counts as
+		/// different, so the change is still reported. ignoreCase compares the plain texts without
+		/// regard to case; secrets pass false.
 		/// </summary>
 		public static bool CompareDecyptedBelveNexString(string first, string second, int sourceId, bool ignoreCase)
 		{

@@ -525,7 +525,7 @@ namespace BelveNex.Revisions.Tests
 
 		#endregion
 
-		#region Mended slips
+		#region Labels and values of single settings
 
 		[Fact]
 		public void EmailReportsTheAuthTypeAndTheIgnoreCertificateOption()

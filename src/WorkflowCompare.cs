@@ -439,8 +439,7 @@ namespace BelveNex.Revisions
                             string propName = ConstructCompoundName(new string[] { key, GetR(GUI.R.PropertyUCsWorkFlowUcsErrorNotificationUCResume) });
                             dif.FirstValue = BoolToEnabledString(FirstObject.ResumeFromFailure);
                             dif.SecondValue = BoolToEnabledString(SecondObject.ResumeFromFailure);
-                            string si = BoolToEnabledString(SecondObject.ResumeFromFailure);
-                            dif.Description = string.Format(strAbled, propName, si);
+                            dif.Description = string.Format(strAbled, propName, BoolToEnabledString(SecondObject.ResumeFromFailure));
 
                             Differences.Add(dif);
                         }
@@ -451,8 +450,7 @@ namespace BelveNex.Revisions
                             string propName = ConstructCompoundName(new string[] { key, GetR(GUI.R.PropertyUCsWorkFlowUcsErrorNotificationUCDisable) });
                             dif.FirstValue = BoolToEnabledString(FirstObject.DisableOnFailure);
                             dif.SecondValue = BoolToEnabledString(SecondObject.DisableOnFailure);
-                            string si = BoolToEnabledString(SecondObject.DisableOnFailure);
-                            dif.Description = string.Format(strAbled, propName, si);
+                            dif.Description = string.Format(strAbled, propName, BoolToEnabledString(SecondObject.DisableOnFailure));
 
                             Differences.Add(dif);
                         }
@@ -463,8 +461,7 @@ namespace BelveNex.Revisions
                             string propName = ConstructCompoundName(new string[] { key, GetR(GUI.R.PropertyUCsWorkFlowUcsErrorNotificationUCRetry) });
                             dif.FirstValue = BoolToEnabledString(FirstObject.RetryOnFailure);
                             dif.SecondValue = BoolToEnabledString(SecondObject.RetryOnFailure);
-                            string si = BoolToEnabledString(SecondObject.RetryOnFailure);
-                            dif.Description = string.Format(strAbled, propName, si);
+                            dif.Description = string.Format(strAbled, propName, BoolToEnabledString(SecondObject.RetryOnFailure));
 
                             Differences.Add(dif);
                         }
@@ -2046,9 +2043,7 @@ namespace BelveNex.Revisions
                 // unbuilt placeholder, so items that point to deleted objects still get a name.
                 if (ac != null)
                 {
-                    string type = string.Empty;
-
-                    type = GetTypeString(ac.Type);
+                    string type = GetTypeString(ac.Type);
 
                     info.ItemType = string.IsNullOrEmpty(type) ? RWF.Unknown : type;
                     info.ItemName = ac.Name;

@@ -43,7 +43,7 @@ namespace BelveNex.Revisions
             else if (!fileTrigger1.Empty && !fileTrigger2.Empty)
             {
                 //General
-                string type = GetR(File.R.UiGeneral);
+                string general = GetR(File.R.UiGeneral);
                 try
                 {
 
@@ -53,7 +53,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = fileTrigger1.Folder;
                         newDiff.SecondValue = fileTrigger2.Folder;
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type, GetR(File.R.TriggersFileGeneralFolder), newDiff.FirstValue, newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, general, GetR(File.R.TriggersFileGeneralFolder), newDiff.FirstValue, newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -65,7 +65,7 @@ namespace BelveNex.Revisions
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.SubFolders);
                         // On/off settings show only the new state in the description; the old
                         // state is kept in FirstValue.
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type, GetR(File.R.TriggersFileGeneralSubfolders), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, general, GetR(File.R.TriggersFileGeneralSubfolders), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -75,7 +75,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.WaitForAccess);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.WaitForAccess);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type, GetR(File.R.TriggersFileGeneralAccessible), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, general, GetR(File.R.TriggersFileGeneralAccessible), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
                 }
@@ -83,16 +83,16 @@ namespace BelveNex.Revisions
                 {
                     // The section name is added to the error source so the log shows which group
                     // failed.
-                    RevisionsException revEx = new RevisionsException("BelveNex.Revisions.Condition.File." + type, ex);
+                    RevisionsException revEx = new RevisionsException("BelveNex.Revisions.Condition.File." + general, ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(revEx);
 
                     Difference newDiff = difference.Clone();
-                    newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, type);
+                    newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, general);
                     this.Differences.Add(newDiff);
                 }
 
                 //Prerequisites
-                string type1 = GetR(File.R.UiPrerequisites);
+                string prerequisites = GetR(File.R.UiPrerequisites);
                 try
                 {
 
@@ -102,7 +102,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.FileAdded);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.FileAdded);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type1, GetR(File.R.Added), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, prerequisites, GetR(File.R.Added), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -112,7 +112,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.FileRemoved);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.FileRemoved);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type1, GetR(File.R.Removed), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, prerequisites, GetR(File.R.Removed), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -122,7 +122,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.FileRenamed);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.FileRenamed);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type1, GetR(File.R.Renamed), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, prerequisites, GetR(File.R.Renamed), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -132,7 +132,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.FileModified);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.FileModified);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type1, GetR(File.R.Modified), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, prerequisites, GetR(File.R.Modified), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -142,7 +142,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.FolderAdded);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.FolderAdded);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type1, GetR(File.R.FolderAdded), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, prerequisites, GetR(File.R.FolderAdded), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -152,7 +152,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.FolderRemoved);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.FolderRemoved);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type1, GetR(File.R.FolderRemoved), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, prerequisites, GetR(File.R.FolderRemoved), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -162,7 +162,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.FolderRenamed);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.FolderRenamed);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type1, GetR(File.R.FolderRenamed), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, prerequisites, GetR(File.R.FolderRenamed), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -172,7 +172,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = BoolToEnabledString(fileTrigger1.FolderModified);
                         newDiff.SecondValue = BoolToEnabledString(fileTrigger2.FolderModified);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, type1, GetR(File.R.FolderModified), newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEnabledDisabled, prerequisites, GetR(File.R.FolderModified), newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -184,7 +184,7 @@ namespace BelveNex.Revisions
                         // is shown as not set instead of as a number.
                         newDiff.FirstValue = this.NegativeIntegerToEmpty(fileTrigger1.FileCount);
                         newDiff.SecondValue = this.NegativeIntegerToEmpty(fileTrigger2.FileCount);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type1, GetR(File.R.FileCount), newDiff.FirstValue, newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, prerequisites, GetR(File.R.FileCount), newDiff.FirstValue, newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -194,7 +194,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = this.NegativeIntegerToEmpty(fileTrigger1.FolderCount);
                         newDiff.SecondValue = this.NegativeIntegerToEmpty(fileTrigger2.FolderCount);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type1, GetR(File.R.FolderCount), newDiff.FirstValue, newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, prerequisites, GetR(File.R.FolderCount), newDiff.FirstValue, newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -204,7 +204,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = this.NegativeIntegerToEmpty(fileTrigger1.FileSize);
                         newDiff.SecondValue = this.NegativeIntegerToEmpty(fileTrigger2.FileSize);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type1, GetR(File.R.FileSize), newDiff.FirstValue, newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, prerequisites, GetR(File.R.FileSize), newDiff.FirstValue, newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -214,22 +214,22 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = this.NegativeIntegerToEmpty(fileTrigger1.FolderSize);
                         newDiff.SecondValue = this.NegativeIntegerToEmpty(fileTrigger2.FolderSize);
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type1, GetR(File.R.FolderSize), newDiff.FirstValue, newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, prerequisites, GetR(File.R.FolderSize), newDiff.FirstValue, newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
                 }
                 catch (System.Exception ex)
                 {
-                    RevisionsException revEx = new RevisionsException("BelveNex.Revisions.Condition.File." + type1, ex);
+                    RevisionsException revEx = new RevisionsException("BelveNex.Revisions.Condition.File." + prerequisites, ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(revEx);
 
                     Difference newDiff = difference.Clone();
-                    newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, type1);
+                    newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, prerequisites);
                     this.Differences.Add(newDiff);
                 }
 
                 //Filters
-                string type2 = GetR(File.R.UiFilters);
+                string filters = GetR(File.R.UiFilters);
                 try
                 {
                     //Include Filter Text
@@ -238,7 +238,7 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = fileTrigger1.Include;
                         newDiff.SecondValue = fileTrigger2.Include;
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type2, GetR(File.R.TriggersFileFiltersInclude), newDiff.FirstValue, newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, filters, GetR(File.R.TriggersFileFiltersInclude), newDiff.FirstValue, newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
 
@@ -248,22 +248,22 @@ namespace BelveNex.Revisions
                         Difference newDiff = difference.Clone();
                         newDiff.FirstValue = fileTrigger1.Exclude;
                         newDiff.SecondValue = fileTrigger2.Exclude;
-                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type2, GetR(File.R.TriggersFileFiltersExclude), newDiff.FirstValue, newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, filters, GetR(File.R.TriggersFileFiltersExclude), newDiff.FirstValue, newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
                 }
                 catch (System.Exception ex)
                 {
-                    RevisionsException revEx = new RevisionsException("BelveNex.Revisions.Condition.File." + type2, ex);
+                    RevisionsException revEx = new RevisionsException("BelveNex.Revisions.Condition.File." + filters, ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(revEx);
 
                     Difference newDiff = difference.Clone();
-                    newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, type2);
+                    newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, filters);
                     this.Differences.Add(newDiff);
                 }
 
                 //Users
-                string type3 = GetR(File.R.UiUsers);
+                string users = GetR(File.R.UiUsers);
                 try
                 {
                     //File Trigger
@@ -273,7 +273,7 @@ namespace BelveNex.Revisions
                         newDiff.FirstValue = this.FileTriggerUserString(fileTrigger1.UserMode);
                         newDiff.SecondValue = this.FileTriggerUserString(fileTrigger2.UserMode);
 
-                        newDiff.Description = string.Format(R.ConditionPropertyChanged, type3, newDiff.FirstValue, newDiff.SecondValue);
+                        newDiff.Description = string.Format(R.ConditionPropertyChanged, users, newDiff.FirstValue, newDiff.SecondValue);
                         this.Differences.Add(newDiff);
                     }
                     else if (fileTrigger1.UserMode == FileTriggerUser.OtherUserAccount && fileTrigger2.UserMode == FileTriggerUser.OtherUserAccount)
@@ -288,7 +288,7 @@ namespace BelveNex.Revisions
                             // the field name.
                             string propertyName = string.Format("{0} {1} {2}", this.FileTriggerUserString(FileTriggerUser.OtherUserAccount), R.CommonSeparator, GetR(File.R.TriggersFileUserName));
 
-                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type3, propertyName, newDiff.FirstValue, newDiff.SecondValue);
+                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, users, propertyName, newDiff.FirstValue, newDiff.SecondValue);
                             this.Differences.Add(newDiff);
                         }
 
@@ -305,7 +305,7 @@ namespace BelveNex.Revisions
 
                             // The password description uses the encrypted-property format, which
                             // gets no values, so the passwords do not appear in the text.
-                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEncrypted, type3, propertyName);
+                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyEncrypted, users, propertyName);
                             this.Differences.Add(newDiff);
                         }
 
@@ -317,18 +317,18 @@ namespace BelveNex.Revisions
                             newDiff.SecondValue = fileTrigger2.Domain;
                             string propertyName = string.Format("{0} {1} {2}", this.FileTriggerUserString(FileTriggerUser.OtherUserAccount), R.CommonSeparator, GetR(File.R.TriggersFileUserDomain));
 
-                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, type3, propertyName, newDiff.FirstValue, newDiff.SecondValue);
+                            newDiff.Description = string.Format(R.ConditionPropertyChildPropertyChanged, users, propertyName, newDiff.FirstValue, newDiff.SecondValue);
                             this.Differences.Add(newDiff);
                         }
                     }
                 }
                 catch (System.Exception ex)
                 {
-                    RevisionsException revEx = new RevisionsException("BelveNex.Revisions.Condition.File." + type3, ex);
+                    RevisionsException revEx = new RevisionsException("BelveNex.Revisions.Condition.File." + users, ex);
                     BelveNex.Utilities.v11.ExceptionManager.HandleException(revEx);
 
                     Difference newDiff = difference.Clone();
-                    newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, type3);
+                    newDiff.Description = string.Format(BelveNex.Resources.Revisions.Metadata.R.DifferenceReportingErrorMessage, users);
                     this.Differences.Add(newDiff);
                 }
 
